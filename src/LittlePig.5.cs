@@ -150,7 +150,7 @@ public partial class LittlePig : Pig
 		if( no < 5 ){
 			// A hungry oink can happen only when `no` is below 5, the opening has fully ended, and
 			// the pig is awake.
-			if( d.opening == d.eOPENING.END_ALL ){
+			if( d.opening == Data.eOPENING.END_ALL ){
 				if( _state != eSTATE.SLEEP ){
 					_oink_counter++;
 					// The counter resets at 50 whether or not the oink plays. That makes one

@@ -904,7 +904,7 @@ public class ParentPig : Pig
 	{
 		Log(_food._food_state +" "+ d.milk +" "+ current_food +" "+ pos +" "+ _expect_food);
 
-		if (_food._food_state == Food.eSTATE.NONE &&
+		if (_food._food_state == Food.eFOOD_STATE.NONE &&
 		   d.milk < 100) {
 			_food.Appear(current_food, pos);
 			_force_target.Set(_food.transform.localPosition, Utils.ePURPOSE.FOOD);
@@ -913,7 +913,7 @@ public class ParentPig : Pig
 
 	public override void ExitFood()
 	{
-		if (_food._food_state != Food.eSTATE.NONE) {
+		if (_food._food_state != Food.eFOOD_STATE.NONE) {
 			_food.End();
 		}
 		if (_force_target.purpose == Utils.ePURPOSE.FOOD) {

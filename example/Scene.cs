@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Builds the scene that the game's scripts look up by name, in place of the engine's scene file.
+/// </summary>
+public static class Scene
+{
+	// Sprite parts by index, as the scripts address them (_parts[3], _parts[12], _upper_parts[7], ...).
+	// Offsets are for a pig facing left, in sprite units; there is no art, so they are placeholders.
+	static readonly string[] _gPARTS = {
+		"body", "face", "nose", "head", "nose_top", "shoulder", "back_shoulder", "hip", "tail", "backfoot_r_top",
+		"forefoot_r", "forefoot_r_top", "forefoot_l", "forefoot_l_top", "backfoot_l_top", "backfoot_l", "mouth", "backfoot_r" };
+	static readonly Vector2[] _gPARTS_POS = {
+		new Vector2(0, 0.3f), new Vector2(-0.8f, 0.35f), new Vector2(-1f, 0.2f), new Vector2(-0.7f, 0.6f), new Vector2(-1.1f, 0.25f),
+		new Vector2(-0.4f, 0.35f), new Vector2(-0.3f, 0.5f), new Vector2(0.5f, 0.3f), new Vector2(0.8f, 0.4f), new Vector2(0.5f, 0),
+		new Vector2(-0.5f, -0.2f), new Vector2(-0.5f, 0), new Vector2(-0.45f, -0.2f), new Vector2(-0.45f, 0), new Vector2(0.45f, 0),
+		new Vector2(0.45f, -0.2f), new Vector2(-0.9f, 0.15f), new Vector2(0.5f, -0.2f) };
+
+	public static GameObject View;
+
+	static int _next_no;
+
+	static GameObject Add(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		if (parent != null) {
+			go.transform.SetParent(parent.transform, false);
+		}
+		return go;
+	}
+
+	// Every on-screen object gets its own no: piglets 0..9, the mother 10 (set by ParentPig.Init), the rest from 11.
+	static T Add<T>(GameObject parent, string name) where T : Component, new()
+	{
+		var c = Add(parent, name).AddComponent<T>();
+		if (c is ExObject e && !(c is Pig)) {
+			e.no = _next_no++;
+		}
+		return c;
+	}
+
+	static BoxCollider2D Box(GameObject parent, string name, float w, float h, float x = 0, float y = 0)
+	{
+		var c = Add<BoxCollider2D>(parent, name);
+		c.size = new Vector2(w, h);
+		c.transform.localPosition = new Vector2(x, y);
+		return c;
+	}
+
+	static void Sprite(GameObject pig, string path, float size)
+	{
+		GameObject parent = pig;
+		foreach (var name in path.Split('/')) {
+			var t = parent.transform.Find(name);
+			parent = t != null ? t.gameObject : Add(parent, name);
+		}
+		parent.AddComponent<Script_SpriteStudio_Root>();
+		for (int i = 0; i < _gPARTS.Length; i++) {
+			Add(parent, _gPARTS[i]).transform.localPosition = _gPARTS_POS[i] * size;
+		}
+	}
+
+	// The four sprite layers and the colliders every pig carries; size is the body length.
+	static void PigBody(GameObject pig, float size)
+	{
+		pig.AddComponent<Feelings>();
+		pig.AddComponent<AudioSource>();
+		pig.AddComponent<AudioSource>();
+		pig.AddComponent<Rigidbody2D>();
+		Sprite(pig, "lower/parent", size);
+		Sprite(pig, "upper/parent", size);
+		Sprite(pig, "shadow/shadow_parent", size);
+		Sprite(pig, "upper/shadow/shadow_parent", size);
+		var collider = Add(pig, "collider");
+		Box(collider, "core", size * 1.4f, size * 0.5f, 0, size * 0.3f);
+		Box(collider, "flat", size * 1.8f, size * 0.7f, 0, size * 0.3f);
+	}
+
+	/// <summary>
+	/// Creates every object the scripts find, with its components, and the given number of piglets.
+	/// </summary>
+	public static void Build(int piglets = 10)
+	{
+		GameObject.DestroyAll();
+		_next_no = 11;
+		Add<Bgm>(null, "BGM");
+		var manager = Add(null, "PigManager");
+		manager.AddComponent<PigManager>();
+		manager.AddComponent<Opening>();
+		manager.AddComponent<ZOrderManager>();
+
+		var camera = Add(Add(null, "Character"), "Camera");
+		View = Add(camera, "View");
+
+		var parent = Add(View, "ParentPig");
+		parent.layer = LayerMask.NameToLayer("PIG");
+		parent.AddComponent<EventParentPig>();
+		PigBody(parent, 40);
+		var core = parent.transform.Find("collider/core").gameObject;
+		core.AddComponent<PigCoreCollider>();
+		for (int i = 1; i <= 4; i++) {
+			Box(core, "obstacle_" + i, 10, 10);
+		}
+		Box(parent, "collider_L", 40, 20, -20, 10);
+		Box(parent, "collider_R", 40, 20, 20, 10);
+		Add<Boobs>(parent, "boobs");
+		foreach (var foot in new[] { "collider_forefoot_L", "collider_forefoot_R", "collider_backfoot_L", "collider_backfoot_R" }) {
+			Box(parent, foot, 6, 4);
+		}
+
+		for (int i = 1; i <= piglets; i++) {
+			var pig = Add(View, "LittlePig_" + i);
+			pig.layer = LayerMask.NameToLayer("LITTLE_PIG");
+			pig.AddComponent<EventLittlePig>().no = i - 1;
+			PigBody(pig, 14);
+		}
+
+		Add<GenericTarget>(View, "GenericTarget").gameObject.layer = LayerMask.NameToLayer("TARGET");
+		var food = Add<Food>(View, "Food");
+		Box(food.gameObject, "collider", 12, 8);
+		for (int i = 1; i <= 5; i++) {
+			Add<Butterfly>(View, "Butterfly_" + i);
+		}
+		var animals = new (string name, int count)[] { ("Flower", 30), ("Duck", 6), ("Penguin", 7), ("Rabbit", 4), ("Bambi", 3) };
+		foreach (var (name, count) in animals) {
+			for (int i = 1; i <= count; i++) {
+				Add<ExObject>(View, name + "_" + i);
+			}
+		}
+		for (int i = 1; i <= 6; i++) {
+			Add<Chick>(View, "Chick_" + i);
+		}
+		var box = Add<PresentBox>(View, "PresentBox");
+		Box(box.gameObject, "collider", 30, 20);
+		Add<ExObject>(View, "GiftBox");
+
+		var item = LayerMask.NameToLayer("ITEM");
+		var status = Add(null, "Status");
+		Button<StatusButton>(Add(status, "CharacterArea"), "CharacterButton", item);
+		Button<StatusButton>(Add(status, "LevelArea"), "Level", item);
+		Button<StatusButton>(Add(status, "NodeArea"), "Node", item);
+		Button<Table>(null, "Meal", item);
+		var collection = Add(null, "Collection");
+		Button<Table>(collection, "Pedestal_1", item);
+		Button<Table>(collection, "Pedestal_6", item);
+		var setting = Add(null, "Setting");
+		foreach (var name in new[] { "Volume", "Review", "Recommend", "LangEn" }) {
+			Button<SettingButton>(setting, name, item);
+		}
+	}
+
+	static T Button<T>(GameObject parent, string name, int layer) where T : Table, new()
+	{
+		var b = Add<T>(parent, name);
+		b.gameObject.layer = layer;
+		b._box_collider = Box(b.gameObject, "collider", 30, 12);
+		return b;
+	}
+}

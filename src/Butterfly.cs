@@ -1,0 +1,6 @@
+using System.Collections;
+using UnityEngine;
+
+public class Butterfly : ExObject
+{
+}

@@ -1,0 +1,7 @@
+using System.Collections;
+using UnityEngine;
+
+public class Chick : ExObject
+{
+	public bool IsEventAdequatePosition() { return default; }
+}

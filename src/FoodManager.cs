@@ -1,0 +1,7 @@
+using System.Collections;
+using UnityEngine;
+
+public class FoodManager
+{
+	public void FoodUnlock(Data.eFOOD_TYPE food) { }
+}

@@ -1,0 +1,7 @@
+using System.Collections;
+using UnityEngine;
+
+public class HappyManager
+{
+	public void TimesOccurHappy(int point, string message) { }
+}

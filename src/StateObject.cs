@@ -1,0 +1,10 @@
+using System.Collections;
+using UnityEngine;
+
+public class StateObject : ExObject
+{
+	public GameObject _collider;
+	public StateObject _geton_obj;
+	public StateObject _playful_obj;
+	public Vector2 LocalPosition() { return default; }
+}

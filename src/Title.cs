@@ -1,0 +1,7 @@
+using System.Collections;
+using UnityEngine;
+
+public class Title
+{
+	public void StartEnergySounds() { }
+}

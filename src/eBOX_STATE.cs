@@ -1,0 +1,10 @@
+using System.Collections;
+using UnityEngine;
+
+public enum eBOX_STATE
+{
+	NONE,
+	ENTER,
+	EXIT,
+	PAUSE,
+}

@@ -1,0 +1,12 @@
+using System.IO;
+
+/// <summary>Copies the example's sample save to a fresh file, so a test may change it.</summary>
+public static class TestSave
+{
+	public static string Copy()
+	{
+		string path = Path.GetTempFileName();
+		File.Copy(Path.Combine(System.AppContext.BaseDirectory, "save.json"), path, true);
+		return path;
+	}
+}
