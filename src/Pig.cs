@@ -412,12 +412,13 @@ public class Pig : StateObject
 	}
 
 	/// <summary>
-	/// The distance, shortened so that a target along _angle stays inside the play area.
+	/// The distance, halved until a target along _angle stays inside the play area (when the pig is
+	/// inside it).
 	/// </summary>
 	protected float TargetDistance(float distance)
 	{
 		Vector2 pos = transform.localPosition;
-		while (distance > 1 && !InArea(Utils.GetPosFromDistanceAndAngle(pos, distance, _angle), 0)) {
+		while (distance > 1 && InArea(pos, 0) && !InArea(Utils.GetPosFromDistanceAndAngle(pos, distance, _angle), 0)) {
 			distance *= 0.5f;
 		}
 		return distance;
