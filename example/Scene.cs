@@ -93,8 +93,8 @@ public static class Scene
 		var camera = Add(Add(null, "Character"), "Camera");
 		View = Add(camera, "View");
 		// Corners of the area the pigs roam (Pig._AREA_LIMIT_L_TOP / _R_BOTTOM).
-		Add(View, "AREA_LIMIT_L_TOP").transform.localPosition = new Vector2(-150, 200);
-		Add(View, "AREA_LIMIT_R_BOTTOM").transform.localPosition = new Vector2(150, -150);
+		Add(View, "AREA_LIMIT_L_TOP").transform.localPosition = new Vector2(-160, 250);
+		Add(View, "AREA_LIMIT_R_BOTTOM").transform.localPosition = new Vector2(160, -130);
 
 		var parent = Add(View, "ParentPig");
 		parent.layer = LayerMask.NameToLayer("PIG");
