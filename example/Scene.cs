@@ -102,8 +102,8 @@ public static class Scene
 		for (int i = 1; i <= 4; i++) {
 			Box(core, "obstacle_" + i, 10, 10);
 		}
-		Box(parent, "collider_L", 40, 20, -20, 10);
-		Box(parent, "collider_R", 40, 20, 20, 10);
+		Box(parent, "collider_L", 40, 20, -20, 10).gameObject.AddComponent<PigSideCollider>()._side = ExObject.eSIDE.LEFT;
+		Box(parent, "collider_R", 40, 20, 20, 10).gameObject.AddComponent<PigSideCollider>()._side = ExObject.eSIDE.RIGHT;
 		Add<Boobs>(parent, "boobs");
 		foreach (var foot in new[] { "collider_forefoot_L", "collider_forefoot_R", "collider_backfoot_L", "collider_backfoot_R" }) {
 			Box(parent, foot, 6, 4);
@@ -118,7 +118,7 @@ public static class Scene
 
 		Add<GenericTarget>(View, "GenericTarget").gameObject.layer = LayerMask.NameToLayer("TARGET");
 		var food = Add<Food>(View, "Food");
-		Box(food.gameObject, "collider", 12, 8);
+		food._collider = Box(food.gameObject, "collider", 12, 8).gameObject;
 		for (int i = 1; i <= 5; i++) {
 			Add<Butterfly>(View, "Butterfly_" + i);
 		}
@@ -137,24 +137,30 @@ public static class Scene
 
 		var item = LayerMask.NameToLayer("ITEM");
 		var status = Add(null, "Status");
-		Button<StatusButton>(Add(status, "CharacterArea"), "CharacterButton", item);
-		Button<StatusButton>(Add(status, "LevelArea"), "Level", item);
-		Button<StatusButton>(Add(status, "NodeArea"), "Node", item);
-		Button<Table>(null, "Meal", item);
+		Button<StatusButton>(Add(status, "CharacterArea"), "CharacterButton", item, Table.eBUTTON.CHARACTER);
+		Button<StatusButton>(Add(status, "LevelArea"), "Level", item, Table.eBUTTON.LEVEL);
+		Button<StatusButton>(Add(status, "NodeArea"), "Node", item, Table.eBUTTON.NODE);
+		Button<Table>(null, "Meal", item, Table.eBUTTON.MEAL);
 		var collection = Add(null, "Collection");
-		Button<Table>(collection, "Pedestal_1", item);
-		Button<Table>(collection, "Pedestal_6", item);
+		Button<Table>(collection, "Pedestal_1", item, Table.eBUTTON.COLLECTION);
+		Button<Table>(collection, "Pedestal_6", item, Table.eBUTTON.COLLECTION);
 		var setting = Add(null, "Setting");
-		foreach (var name in new[] { "Volume", "Review", "Recommend", "LangEn" }) {
-			Button<SettingButton>(setting, name, item);
+		foreach (var (name, type) in new[] { ("Volume", SettingButton.eSETTING_TYPE.BACK), ("Review", SettingButton.eSETTING_TYPE.REVIEW),
+				("Recommend", SettingButton.eSETTING_TYPE.RECOMMEND), ("LangEn", SettingButton.eSETTING_TYPE.LANG_EN) }) {
+			Button<SettingButton>(setting, name, item, Table.eBUTTON.SETTING)._setting_type = type;
 		}
 	}
 
-	static T Button<T>(GameObject parent, string name, int layer) where T : Table, new()
+	// The box sits on the button itself: the mother's core finds the Table on what it touches.
+	static T Button<T>(GameObject parent, string name, int layer, Table.eBUTTON type) where T : Table, new()
 	{
 		var b = Add<T>(parent, name);
 		b.gameObject.layer = layer;
-		b._box_collider = Box(b.gameObject, "collider", 30, 12);
+		b._type = type;
+		var box = b.gameObject.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(30, 12);
+		b._box_collider = box;
+		b._collider = b.gameObject;
 		return b;
 	}
 }

@@ -1,6 +1,10 @@
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// A spot the mother calls piglets to. SetTarget enables it for a time limit; while it is enabled,
+/// Callover calls the given number of piglets nearest to it.
+/// </summary>
 public class GenericTarget : MonoBehaviour
 {
 	public enum ePRIORITY
@@ -12,10 +16,74 @@ public class GenericTarget : MonoBehaviour
 	}
 
 	public bool _gt_enabled;
-	public void Init(int layer, int a, ArrayList little_pigs, int b, int c) { }
-	public void SetList(ArrayList little_pigs) { }
-	public void ChgPriority(GenericTarget.ePRIORITY priority) { }
-	public void SetTarget(Vector2 pos, int a, bool b) { }
-	public void Callover() { }
-	public void InitElapsedTime() { }
+	ArrayList _little_pig;
+	ePRIORITY _priority;
+	float _time_limit;
+	float _elapsed_time;
+	int _count;
+
+	/// <summary>
+	/// A target stays enabled for time_limit seconds.
+	/// </summary>
+	public void Init(int layer, int time_limit, ArrayList little_pigs, int b, int c)
+	{
+		gameObject.layer = layer;
+		_time_limit = time_limit;
+		_little_pig = little_pigs;
+	}
+
+	public void SetList(ArrayList little_pigs)
+	{
+		_little_pig = little_pigs;
+	}
+
+	public void ChgPriority(GenericTarget.ePRIORITY priority)
+	{
+		_priority = priority;
+	}
+
+	public void SetTarget(Vector2 pos, int count, bool b)
+	{
+		transform.localPosition = pos;
+		_count = count;
+		_gt_enabled = true;
+		InitElapsedTime();
+	}
+
+	/// <summary>
+	/// Hands the call to the piglets nearest the target, the nearest first.
+	/// </summary>
+	public void Callover()
+	{
+		if (!_gt_enabled) {
+			return;
+		}
+		ArrayList list = new ArrayList(_little_pig);
+		Vector2 pos = transform.localPosition;
+		for (int n = 0; n < _count && list.Count > 0; n++) {
+			LittlePig near = null;
+			foreach (LittlePig pig in list) {
+				if (near == null || Vector2.Distance(pig.transform.localPosition, pos) < Vector2.Distance(near.transform.localPosition, pos)) {
+					near = pig;
+				}
+			}
+			list.Remove(near);
+			near.Callover(this, Utils.ePURPOSE.NONE);
+		}
+	}
+
+	public void InitElapsedTime()
+	{
+		_elapsed_time = 0;
+	}
+
+	void FixedUpdate()
+	{
+		if (_gt_enabled) {
+			_elapsed_time += Time.deltaTime;
+			if (_elapsed_time >= _time_limit) {
+				_gt_enabled = false;
+			}
+		}
+	}
 }

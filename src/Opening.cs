@@ -3,6 +3,11 @@ using UnityEngine;
 
 public class Opening : MonoBehaviour
 {
-	public Title _title;
-	public void PigRestarted() { }
+	public Title _title = new Title();
+	public bool _pig_restarted;
+
+	public void PigRestarted()
+	{
+		_pig_restarted = true;
+	}
 }

@@ -1445,6 +1445,11 @@ public class ParentPig : Pig
 		}
 		else {
 			MoveHibePos();
+			// Hibernation is over (and no opening restart is fading her in): she stands up.
+			if (!d.IsHibernation() && _restart_state == eRESTART_STATE.NONE) {
+				SetWakeupAnimation();
+				_hiber_to_stand = true;
+			}
 		}
 	}
 

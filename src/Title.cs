@@ -3,5 +3,10 @@ using UnityEngine;
 
 public class Title
 {
-	public void StartEnergySounds() { }
+	public bool _energy_sounds;
+
+	public void StartEnergySounds()
+	{
+		_energy_sounds = true;
+	}
 }
