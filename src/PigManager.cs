@@ -27,7 +27,7 @@ public class PigManager : global_data.rule
 
 	public ParentPig _parent_pig;
 	public PigManager.eEVENT _event;
-	public PigManager.eTAB _tab;
+	public PigManager.eTAB _tab = PigManager.eTAB.MODE_1;
 	public HappyManager _hm;
 	public StatusManager _status;
 	public FoodManager _food;
