@@ -73,6 +73,11 @@ public static class Scene
 		Sprite(pig, "shadow/shadow_parent", size);
 		Sprite(pig, "upper/shadow/shadow_parent", size);
 		var collider = Add(pig, "collider");
+		// The body box on "collider" itself, on the pig's layer: rays find a pig by it.
+		collider.layer = pig.layer;
+		var body = collider.AddComponent<BoxCollider2D>();
+		body.size = new Vector2(size * 1.6f, size * 0.6f);
+		body.offset = new Vector2(0, size * 0.3f);
 		Box(collider, "core", size * 1.4f, size * 0.5f, 0, size * 0.3f);
 		Box(collider, "flat", size * 1.8f, size * 0.7f, 0, size * 0.3f);
 	}

@@ -1,12 +1,60 @@
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// A box piglets climb into and look out of, up to _gCAPACITY at a time, each on its own spot.
+/// While it is anything but NORMAL, the piglets inside are let out.
+/// </summary>
 public class PresentBox : StateObject
 {
-	public eBOX_STATE _box_state;
+	const int _gCAPACITY = 3;
+
+	public eBOX_STATE _box_state = eBOX_STATE.NORMAL;
 	public Table _pedestal;
-	public bool IsPossibleToEnter(LittlePig pig) { return default; }
-	public Vector2 EnterBox(LittlePig pig) { return default; }
-	public void ExitBox(LittlePig pig) { }
-	public Vector2 EnterTarget(LittlePig pig) { return default; }
+	ArrayList _pigs = new ArrayList();
+
+	public bool IsPossibleToEnter(LittlePig pig)
+	{
+		return _box_state == eBOX_STATE.NORMAL && !_pigs.Contains(pig) && _pigs.Count < _gCAPACITY;
+	}
+
+	/// <summary>
+	/// Takes the piglet in and returns its spot inside the box.
+	/// </summary>
+	public Vector2 EnterBox(LittlePig pig)
+	{
+		if (!_pigs.Contains(pig)) {
+			_pigs.Add(pig);
+		}
+		return EnterTarget(pig);
+	}
+
+	public void ExitBox(LittlePig pig)
+	{
+		_pigs.Remove(pig);
+	}
+
+	/// <summary>
+	/// The piglet's spot inside: spread 8 apart along x, 2 above the box's origin.
+	/// </summary>
+	public Vector2 EnterTarget(LittlePig pig)
+	{
+		int i = _pigs.IndexOf(pig);
+		Vector2 pos = LocalPosition();
+		return new Vector2(pos.x + (i - 1) * 8, pos.y + 2);
+	}
+
+	void FixedUpdate()
+	{
+		if (_collider == null) {
+			_collider = transform.Find("collider").gameObject;
+		}
+		if (_box_state != eBOX_STATE.NORMAL && _pigs.Count > 0) {
+			ArrayList pigs = new ArrayList(_pigs);
+			_pigs.Clear();
+			foreach (LittlePig pig in pigs) {
+				pig.ExitBox(this);
+			}
+		}
+	}
 }
