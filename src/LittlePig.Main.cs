@@ -503,6 +503,19 @@ public partial class LittlePig : Pig
 		SetRunCollider();
 	}
 
+	/// <summary>
+	/// A teat is reached with the nose, not the body: the dash aims the nose at it.
+	/// </summary>
+	protected override void ContinueGotoScreen()
+	{
+		if (_force_target.boobs != Boobs.ePOS.IGNORE) {
+			StartDash();
+		}
+		else {
+			base.ContinueGotoScreen();
+		}
+	}
+
 	public virtual void Callover(GenericTarget gt, Utils.ePURPOSE purpose)
 	{
 		if (_state == eSTATE.SLEEP || _state == eSTATE.FEED || _state == eSTATE.HIBER || _state == eSTATE.ROLLING ||
