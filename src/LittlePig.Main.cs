@@ -461,6 +461,12 @@ public partial class LittlePig : Pig
 		if (_force_target.boobs != Boobs.ePOS.IGNORE) {
 			_force_target.Ignore();
 		}
+		if (_parent_pig._state == eSTATE.FEED) {
+			// Still beside her: off 50 to 99 units, away from her.
+			float angle = Utils.GetAngle(_parent_pig.transform.localPosition, transform.localPosition);
+			_force_target.Set(Utils.GetPosFromDistanceAndAngle(transform.localPosition, Random.Range(50, 100), angle), Utils.ePURPOSE.NONE);
+			_chase_pig = 11;
+		}
 		if (_state == eSTATE.FEED || _state == eSTATE.DASH) {
 			InitGetonObj();
 			SetPartsHideDefault();
