@@ -342,12 +342,10 @@ public partial class LittlePig : Pig
 				_parent_collision = true;
 			}
 			else if (n == "collider_L") {
-				_from_front = true;
-				_parent_pig.AddColliderList(eSIDE.LEFT, this);
+				_from_front = true;		// her head half
 			}
 			else if (n == "collider_R") {
 				_from_back = true;
-				_parent_pig.AddColliderList(eSIDE.RIGHT, this);
 			}
 		}
 		else {
@@ -367,19 +365,6 @@ public partial class LittlePig : Pig
 			else if (table != null) {
 				if (!_collision_status_list.Contains(table)) _collision_status_list.Add(table);
 			}
-		}
-	}
-
-	void OnTriggerExit2D(Collider2D other)
-	{
-		if (_parent_pig == null || OwnerOf<ParentPig>(other) == null) {
-			return;
-		}
-		if (other.name == "collider_L") {
-			_parent_pig.RemoveColliderList(eSIDE.LEFT, this);
-		}
-		else if (other.name == "collider_R") {
-			_parent_pig.RemoveColliderList(eSIDE.RIGHT, this);
 		}
 	}
 
