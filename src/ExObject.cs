@@ -65,13 +65,17 @@ public class ExObject : MonoBehaviour
 		IGNORE = 2,
 	}
 
+	/// <summary>Which of the mother's side colliders (collider_L / collider_R, her front band) the object touches.</summary>
 	public enum eCOLLISION
 	{
 		NULL,
+		L,
+		R,
 	}
 
 	public int no;
-	public bool running;
+	/// <summary>True while the object is active in the scene.</summary>
+	public bool running { get { return gameObject.activeInHierarchy && enabled; } }
 	public ExObject.eSTATE _state;
 	public ExObject.eSTAY _stay_state;
 	public ExObject.eCOLLISION _collision_pos;
@@ -79,7 +83,67 @@ public class ExObject : MonoBehaviour
 	public bool _core_collision;
 	public bool _from_back;
 	public bool _from_front;
-	public bool IsButton() { return default; }
-	public bool IsLittlePig() { return default; }
-	public bool IsFlower() { return default; }
+	public bool IsButton() { return this is Table; }
+	public bool IsLittlePig() { return this is LittlePig; }
+	public bool IsFlower() { return name.StartsWith("Flower_"); }
+
+	ZOrderManager _zm;
+	ParentPig _mother;
+	BoxCollider2D _box;
+	bool _ordered;
+
+	/// <summary>
+	/// Each frame: the contact with the mother that ZOrderManager sorts by, then the z it wrote for
+	/// this object's no. A subclass that needs Update overrides it and calls base.Update().
+	/// </summary>
+	protected virtual void Update()
+	{
+		if (_zm == null) {
+			_zm = GameObject.Find("PigManager").GetComponent<ZOrderManager>();
+			_mother = GameObject.Find("Character/Camera/View/ParentPig").GetComponent<ParentPig>();
+			BoxCollider2D[] boxes = GetComponentsInChildren<BoxCollider2D>();
+			_box = boxes.Length > 0 ? boxes[0] : null;
+		}
+		if (_mother != null && _mother != this && _mother._flat_collider != null) {
+			SetCollision();
+		}
+		if (!_ordered && _zm._exobj_list.Count > 0) {
+			_ordered = _zm._exobj_list.Contains(this);
+		}
+		if (_ordered) {
+			Vector3 p = transform.localPosition;
+			transform.localPosition = new Vector3(p.x, p.y, _zm._z_pos[no]);
+		}
+	}
+
+	// Piglets keep _parent_collision / _core_collision from their own triggers.
+	void SetCollision()
+	{
+		_collision_pos = Touch(_mother._L_collider.GetComponent<Collider2D>()) ? eCOLLISION.L
+			: Touch(_mother._R_collider.GetComponent<Collider2D>()) ? eCOLLISION.R : eCOLLISION.NULL;
+		bool flat = Touch(_mother._flat_collider);
+		if (!(this is Pig)) {
+			_parent_collision = flat;
+			_core_collision = Touch(_mother._core_collider);
+		}
+		// Reaching into her from below her core is from the front, from above it from the back.
+		Vector2 y = _box != null ? YRange(_box) : new Vector2(transform.position.y, transform.position.y);
+		Vector2 core = YRange((BoxCollider2D)_mother._core_collider);
+		_from_front = flat && y.x < core.x;
+		_from_back = flat && y.y > core.y;
+	}
+
+	// The lowest (x) and highest (y) world y of a box.
+	static Vector2 YRange(BoxCollider2D b)
+	{
+		float s = b.transform.lossyScale.y;
+		float c = b.transform.position.y + b.offset.y * s;
+		float h = Mathf.Abs(b.size.y * s) / 2;
+		return new Vector2(c - h, c + h);
+	}
+
+	bool Touch(Collider2D c)
+	{
+		return _box != null ? _box.IsTouching(c) : c.OverlapPoint(transform.position);
+	}
 }

@@ -32,10 +32,8 @@ public class ZOrderManager : Module
 		}
 
 		SetOrderList();
-		// Sized from the list that SetOrderList has just filled, so it must run after it.
-		// DecideZOrder indexes it by list position, but SetList indexes it by no and by little pig
-		// index.
-		_top_chain = new bool[ _exobj_list.Count ];
+		// Indexed by no, as SetList sets and reads it (a little pig's index is its no).
+		_top_chain = new bool[ _z_pos.Length ];
 	}
 
 	void SetOrderList()
@@ -146,9 +144,7 @@ public class ZOrderManager : Module
 			}
 
 			ExObject obj = ( ExObject )_exobj_list[i];
-			// After sorting, list position i need not match obj.no, so this flag and the chain
-			// check in SetList can refer to different slots.
-			_top_chain[i] = false;
+			_top_chain[ obj.no ] = false;
 			if( obj.running && _parent_pig != null ) {
 				// The parent is treated the same way while it is asleep or falling asleep, and
 				// while it is eating or in a feed trouble state.
