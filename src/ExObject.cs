@@ -74,8 +74,8 @@ public class ExObject : MonoBehaviour
 	}
 
 	public int no;
-	/// <summary>True while the object is active in the scene.</summary>
-	public bool running { get { return gameObject.activeInHierarchy && enabled; } }
+	/// <summary>True while the object is on screen.</summary>
+	public bool running = true;
 	public ExObject.eSTATE _state;
 	public ExObject.eSTAY _stay_state;
 	public ExObject.eCOLLISION _collision_pos;

@@ -23,6 +23,11 @@ public class Food : StateObject
 	int _eat_time;
 	GameObject _mouth;
 
+	void Awake()
+	{
+		running = false;
+	}
+
 	public void Appear(Data.eFOOD_TYPE type, Vector2 pos)
 	{
 		_type = type;
