@@ -137,7 +137,10 @@ public static class Scene
 			}
 		}
 		for (int i = 1; i <= 6; i++) {
-			Add<Chick>(View, "Chick_" + i);
+			// A small box on the ITEM layer: piglets' rays find the chick by it (LittlePig.3.cs).
+			var chick = Add<Chick>(View, "Chick_" + i).gameObject;
+			chick.layer = LayerMask.NameToLayer("ITEM");
+			chick.AddComponent<BoxCollider2D>().size = new Vector2(8, 8);
 		}
 		var box = Add<PresentBox>(View, "PresentBox");
 		Box(box.gameObject, "collider", 30, 20);
