@@ -450,11 +450,11 @@ public class EventLittlePig : LittlePig
 		if( _pm._event == PigManager.eEVENT.STONE_CIRCLE && 
 		    _parent_pig._stay_state == eSTAY.SITTING && IsAdequatePosition() == true )
 		{
-			// The stay starts only when direction and side match the forced migration. Otherwise
+			// The stay starts when no migration is pending or direction and side match it. Otherwise
 			// the piglet turns toward them, and the target is pinned to its current position so
 			// the turn does not move it. Setting dir to IGNORE uses the migration up, so the next
 			// stay is not forced again.
-			if( _force_migration.dir == this._direction && _force_migration.side == this._side )
+			if( _force_migration.dir == eDIR.IGNORE || (_force_migration.dir == this._direction && _force_migration.side == this._side) )
 			{
 				_force_migration.dir = eDIR.IGNORE;
 				base.StartStay(from);
@@ -475,7 +475,7 @@ public class EventLittlePig : LittlePig
 		else if( _pm._event == PigManager.eEVENT.LOOKIN && _parent_pig._sleep_state == eSLEEP.SLEEPING &&
 		    	IsAdequatePosition() == true )
 		{
-			if ( _force_migration.dir == this._direction && _force_migration.side == this._side )
+			if ( _force_migration.dir == eDIR.IGNORE || (_force_migration.dir == this._direction && _force_migration.side == this._side) )
 			{
 				_force_migration.dir = eDIR.IGNORE;
 				StartLookin(_parent_pig);
