@@ -2,29 +2,24 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The area the pigs roam for the current tab: SetPlayArea moves the view's AREA_LIMIT_L_TOP /
-/// AREA_LIMIT_R_BOTTOM to the tab's corners and lays _pos_sub, four points 30 inside them (left top,
-/// right top, right bottom, left bottom), which the piglets chase round. Missing objects are made
-/// under the view. GetPlayPos gives each piglet its slot for the current event.
+/// The area the pigs roam for the current tab, between the view's AREA_LIMIT_L_TOP and
+/// AREA_LIMIT_R_BOTTOM. Their scene positions are the home area; SetPlayArea raises the bottom edge
+/// by the height of the current tab's panel and lays _pos_sub, four points 30 inside the corners
+/// (left top, right top, right bottom, left bottom), which the piglets chase round. Missing objects
+/// are made under the view. GetPlayPos gives each piglet its slot for the current event.
 /// </summary>
 public class PlayArea
 {
 	/// <summary>Where the mother parks in the status view.</summary>
 	public static Vector2 _gSTATUS_PARENT_POS = new Vector2(-80, 120);
 
-	// Left top and right bottom of the area, by tab (NONE, MODE_1 .. MODE_5). The food, status and
-	// collection tabs cover the lower screen with their panels.
-	static readonly Vector2[,] _gAREA = {
-		{ new Vector2(-150, 200), new Vector2(150, -150) },
-		{ new Vector2(-150, 200), new Vector2(150, -150) },
-		{ new Vector2(-150, 200), new Vector2(150, 0) },
-		{ new Vector2(-150, 200), new Vector2(150, -60) },
-		{ new Vector2(-150, 200), new Vector2(150, 20) },
-		{ new Vector2(-150, 200), new Vector2(150, 0) },
-	};
+	// How far the bottom edge rises by tab (NONE, MODE_1 .. MODE_5): the status, food and collection
+	// tabs cover the lower screen with their panels.
+	static readonly float[] _gPANEL = { 0, 0, 130, 70, 150, 130 };
 
+	static Transform _lt, _rb;
+	static Vector2 _home_lt, _home_rb;
 	static PigManager.eTAB _tab;
-	Pig _pig;
 	readonly Vector2[] _slot = new Vector2[10];
 	readonly bool[] _slot_set = new bool[10];
 
@@ -35,7 +30,6 @@ public class PlayArea
 
 	public void Init(Pig pig)
 	{
-		_pig = pig;
 		_tab = Manager()._tab;
 	}
 
@@ -87,26 +81,35 @@ public class PlayArea
 
 	static GameObject[] Layout()
 	{
-		Vector2 lt = _gAREA[(int)_tab, 0];
-		Vector2 rb = _gAREA[(int)_tab, 1];
-		Place("AREA_LIMIT_L_TOP", lt);
-		Place("AREA_LIMIT_R_BOTTOM", rb);
-		return new GameObject[] {
-			Place("PLAY_AREA_SUB_1", lt + new Vector2(30, -30)),
-			Place("PLAY_AREA_SUB_2", new Vector2(rb.x - 30, lt.y - 30)),
-			Place("PLAY_AREA_SUB_3", rb + new Vector2(-30, 30)),
-			Place("PLAY_AREA_SUB_4", new Vector2(lt.x + 30, rb.y + 30)),
-		};
+		Transform lt = Find("AREA_LIMIT_L_TOP", new Vector2(-150, 200));
+		Transform rb = Find("AREA_LIMIT_R_BOTTOM", new Vector2(150, -150));
+		if (lt != _lt || rb != _rb) {
+			_lt = lt;
+			_rb = rb;
+			_home_lt = lt.localPosition;
+			_home_rb = rb.localPosition;
+		}
+		Vector2 l = _home_lt;
+		Vector2 r = new Vector2(_home_rb.x, _home_rb.y + _gPANEL[(int)_tab]);
+		rb.localPosition = r;
+		Vector2[] at = { new Vector2(l.x + 30, l.y - 30), new Vector2(r.x - 30, l.y - 30), new Vector2(r.x - 30, r.y + 30), new Vector2(l.x + 30, r.y + 30) };
+		GameObject[] sub = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			sub[i] = Find("PLAY_AREA_SUB_" + (i + 1), at[i]).gameObject;
+			sub[i].transform.localPosition = at[i];
+		}
+		return sub;
 	}
 
-	static GameObject Place(string name, Vector2 pos)
+	// The view's child of that name, made at pos when the scene lacks it.
+	static Transform Find(string name, Vector2 pos)
 	{
 		GameObject obj = GameObject.Find("Character/Camera/View/" + name);
 		if (obj == null) {
 			obj = new GameObject(name);
 			obj.transform.SetParent(Utils._view_obj, false);
+			obj.transform.localPosition = pos;
 		}
-		obj.transform.localPosition = pos;
-		return obj;
+		return obj.transform;
 	}
 }
