@@ -5,8 +5,9 @@ using UnityEngine;
 /// Shapes the pig's collider boxes for a pose and direction. A pose is {a, b, c, x, y} in body
 /// lengths (mother 40, piglet 14): a the length seen side-on, b the depth, c the length seen end-on
 /// (foreshortened), (x, y) the shift of the box's centre (x toward the tail: the pig's transform
-/// mirrors x by side). A heading blends them: width a|cos|+b|sin|, height b|cos|+c|sin|. Offsets are
-/// from each box's own transform, as the scene places them. Placeholder geometry (no art exists).
+/// mirrors x by side). A heading blends them: width a|cos|+b|sin|, height b|cos|+c|sin|. A body pose
+/// shapes "collider/core" and, 0.2 longer and 0.1 deeper, the body box on "collider" itself. Offsets
+/// are from each box's own transform, as the scene places them. Placeholder geometry (no art exists).
 /// </summary>
 public static class PigCollider
 {
@@ -34,19 +35,32 @@ public static class PigCollider
 		center = new Vector2(pose[3] * cos, pose[4]) * len;
 	}
 
-	static BoxCollider2D Set(Transform t, Vector2 center, Vector2 size)
+	static void Set(Transform t, Vector2 center, Vector2 size)
 	{
 		BoxCollider2D box = t.GetComponent<BoxCollider2D>();
 		box.offset = center;
 		box.size = size;
-		return box;
 	}
 
-	static BoxCollider2D Set(Transform t, ExObject.eDIR dir, float[] pose, float len)
+	static void Set(Transform t, ExObject.eDIR dir, float[] pose, float len)
 	{
 		Vector2 center, size;
 		Shape(pose, Utils.GetStandardAngle(dir, ExObject.eSIDE.LEFT), len, out center, out size);
-		return Set(t, center, size);
+		Set(t, center, size);
+	}
+
+	static void Body(Transform collider, Vector2 center, Vector2 size, float len)
+	{
+		Transform core = collider.Find("core");
+		Set(core, center, size);
+		Set(collider, center + (Vector2)core.localPosition, size + new Vector2(0.2f, 0.1f) * len);
+	}
+
+	static void Body(Transform collider, ExObject.eDIR dir, float[] pose, float len)
+	{
+		Vector2 center, size;
+		Shape(pose, Utils.GetStandardAngle(dir, ExObject.eSIDE.LEFT), len, out center, out size);
+		Body(collider, center, size, len);
 	}
 
 	// Part way through a turn: the shapes of both headings blended by frame / length.
@@ -56,7 +70,7 @@ public static class PigCollider
 		Shape(STAY, Utils.GetStandardAngle(prev_dir, prev_side), len, out c0, out s0);
 		Shape(STAY, Utils.GetStandardAngle(dir, side), len, out c1, out s1);
 		float k = length > 0 ? Mathf.Clamp01(frame / (float)length) : 1;
-		Set(t, Vector2.Lerp(c0, c1, k), Vector2.Lerp(s0, s1, k));
+		Body(t, Vector2.Lerp(c0, c1, k), Vector2.Lerp(s0, s1, k), len);
 	}
 
 	// The body box split in its -x (L) and +x (R) halves, each 10 wider outward: the sides a turn
@@ -85,22 +99,17 @@ public static class PigCollider
 		}
 	}
 
-	static Transform Core(Transform collider)
-	{
-		return collider.Find("core");
-	}
-
-	public static void SetParnetPigStay(ExObject.eDIR dir, Transform collider) { Set(Core(collider), dir, STAY, PARENT); }
-	public static void SetParnetPigWalk(ExObject.eDIR dir, Transform collider) { Set(Core(collider), dir, STAY, PARENT); }
-	public static void SetParnetPigSitting(ExObject.eDIR dir, Transform collider) { Set(Core(collider), dir, SITTING, PARENT); }
-	public static void SetParnetPigSleepTo(ExObject.eDIR dir, Transform collider) { Set(Core(collider), dir, SLEEP_TO, PARENT); }
-	public static void SetParnetPigSleep(ExObject.eDIR dir, Transform collider) { Set(Core(collider), dir, SLEEP, PARENT); }
-	public static void SetParnetPigSleepTight(ExObject.eDIR dir, Transform collider) { Set(Core(collider), dir, SLEEP_TIGHT, PARENT); }
+	public static void SetParnetPigStay(ExObject.eDIR dir, Transform collider) { Body(collider, dir, STAY, PARENT); }
+	public static void SetParnetPigWalk(ExObject.eDIR dir, Transform collider) { Body(collider, dir, STAY, PARENT); }
+	public static void SetParnetPigSitting(ExObject.eDIR dir, Transform collider) { Body(collider, dir, SITTING, PARENT); }
+	public static void SetParnetPigSleepTo(ExObject.eDIR dir, Transform collider) { Body(collider, dir, SLEEP_TO, PARENT); }
+	public static void SetParnetPigSleep(ExObject.eDIR dir, Transform collider) { Body(collider, dir, SLEEP, PARENT); }
+	public static void SetParnetPigSleepTight(ExObject.eDIR dir, Transform collider) { Body(collider, dir, SLEEP_TIGHT, PARENT); }
 	public static void SetParnetPigSleepLRCollider(ExObject.eDIR dir, Transform l, Transform r) { LR(dir, SLEEP, l, r); }
 	public static void SetParnetPigSleepTightLRCollider(ExObject.eDIR dir, Transform l, Transform r) { LR(dir, SLEEP_TIGHT, l, r); }
 	public static void SetParentPigTurn(ExObject.eDIR prev_dir, ExObject.eSIDE prev_side, ExObject.eDIR dir, ExObject.eSIDE side, Transform collider, int frame, int length)
 	{
-		Turn(prev_dir, prev_side, dir, side, Core(collider), frame, length, PARENT);
+		Turn(prev_dir, prev_side, dir, side, collider, frame, length, PARENT);
 	}
 	/// <summary>Standing L/R halves; a head turned to one side (face _L/_R) reaches 10 further that way.</summary>
 	public static void SetParentPigLRTurn(ExObject.eDIR dir, ExObject.eSIDE side, eFACE_DIR face_dir, Transform l, Transform r)
@@ -122,16 +131,16 @@ public static class PigCollider
 	public static void SetFlatCollider(ExObject.eDIR dir, Transform flat) { Set(flat, dir, FLAT, PARENT); }
 	public static void SetFlatColliderSleep(ExObject.eDIR dir, Transform flat) { Set(flat, dir, FLAT_SLEEP, PARENT); }
 	public static void SetFlatColliderSleepTight(ExObject.eDIR dir, Transform flat) { Set(flat, dir, FLAT_SLEEP_TIGHT, PARENT); }
-	public static void SetLittlePigStay(ExObject.eDIR dir, Transform collider) { Set(Core(collider), dir, STAY, LITTLE); }
-	public static void SetLittlePigWalk(ExObject.eDIR dir, Transform collider) { Set(Core(collider), dir, STAY, LITTLE); }
+	public static void SetLittlePigStay(ExObject.eDIR dir, Transform collider) { Body(collider, dir, STAY, LITTLE); }
+	public static void SetLittlePigWalk(ExObject.eDIR dir, Transform collider) { Body(collider, dir, STAY, LITTLE); }
 	public static void SetLittlePigTurn(ExObject.eDIR prev_dir, ExObject.eSIDE prev_side, ExObject.eDIR dir, ExObject.eSIDE side, Transform collider, int frame, int length)
 	{
-		Turn(prev_dir, prev_side, dir, side, Core(collider), frame, length, LITTLE);
+		Turn(prev_dir, prev_side, dir, side, collider, frame, length, LITTLE);
 	}
-	public static void SetLittlePigFeedNormal(ExObject.eDIR dir, Transform collider, Boobs.ePOS pos) { Set(Core(collider), dir, FEED, LITTLE); }
+	public static void SetLittlePigFeedNormal(ExObject.eDIR dir, Transform collider, Boobs.ePOS pos) { Body(collider, dir, FEED, LITTLE); }
 	/// <summary>Sucking type A/B: a shorter box pressed in under the mother, laid along her direction.</summary>
 	public static void SetLittlePigFeedType(ExObject.eDIR parent_dir, ExObject.eDIR dir, Transform collider, Boobs.eFEED_TYPE type, Boobs.ePOS pos)
 	{
-		Set(Core(collider), parent_dir, type == Boobs.eFEED_TYPE.B ? FEED_B : type == Boobs.eFEED_TYPE.A ? FEED_A : FEED, LITTLE);
+		Body(collider, parent_dir, type == Boobs.eFEED_TYPE.B ? FEED_B : type == Boobs.eFEED_TYPE.A ? FEED_A : FEED, LITTLE);
 	}
 }
