@@ -33,14 +33,12 @@ public class Food : StateObject
 		_appear_time = 0;
 		_left = 1;
 		_mouth = null;
-		running = true;
 	}
 
 	public void End()
 	{
 		_food_state = eFOOD_STATE.NONE;
 		_mouth = null;
-		running = false;
 	}
 
 	/// <summary>
