@@ -341,12 +341,6 @@ public partial class LittlePig : Pig
 			else if (n == "collider") {
 				_parent_collision = true;
 			}
-			else if (n == "collider_L") {
-				_from_front = true;		// her head half
-			}
-			else if (n == "collider_R") {
-				_from_back = true;
-			}
 		}
 		else {
 			Food food = OwnerOf<Food>(other);
@@ -468,7 +462,7 @@ public partial class LittlePig : Pig
 	/// Runs toward the forced target, facing it, with the nose aimed at a teat; without one, a short
 	/// dash along the heading.
 	/// </summary>
-	protected void StartDash()
+	protected override void StartDash()
 	{
 		_on_walk_scratch = false;
 		SetPrevState();

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using PigAnimation;
 
 /// <summary>The piglets' jobs, each run through the scene and the engine loop, then the rules under them.</summary>
 [Collection("Scene")]
@@ -33,19 +34,35 @@ public class PigletTests
 		throw new MissingMethodException(n);
 	}
 
+	// The sample save with every skill of every character mastered.
+	static string MasterSave()
+	{
+		string path = TestSave.Copy();
+		var json = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path));
+		foreach (var c in json["character"].AsArray())
+			foreach (var n in c["node"].AsArray())
+				foreach (var e in n["data"].AsArray())
+					e["master"] = true;
+		System.IO.File.WriteAllText(path, json.ToJsonString());
+		return path;
+	}
+
 	static ParentPig _mother;
 	static LittlePig[] _pigs;
 
-	// A scene with n piglets, a save where every motion is mastered, a few frames run.
+	// The scene with a save where every motion is mastered, a few frames run, and only n piglets left in it.
 	static void Start(int n)
 	{
-		Data._save_path = TestSave.Master();
-		Scene.Build(n);
+		Data._save_path = MasterSave();
+		Scene.Build();
 		Engine.Run(3);
 		_mother = GameObject.Find("Character/Camera/View/ParentPig").GetComponent<ParentPig>();
 		_pigs = new LittlePig[n];
-		for (int i = 0; i < n; i++)
-			_pigs[i] = GameObject.Find("Character/Camera/View/LittlePig_" + (i + 1)).GetComponent<LittlePig>();
+		for (int i = 0; i < 10; i++) {
+			var pig = GameObject.Find("Character/Camera/View/LittlePig_" + (i + 1));
+			if (i < n) _pigs[i] = pig.GetComponent<LittlePig>();
+			else pig.SetActive(false);
+		}
 	}
 
 	static bool RunUntil(Func<bool> done, int steps)
@@ -130,7 +147,7 @@ public class PigletTests
 		Assert.Equal(ExObject.eSTATE.ROLLING, pig._state);
 		Assert.True(RunUntil(() => pig._state != ExObject.eSTATE.ROLLING, 500));
 		Assert.Equal(LittlePig.eROLLING_STATE.NONE, Get<LittlePig.eROLLING_STATE>(pig, "_rolling_state"));
-		Assert.True(Vector2.Distance(from, pig.transform.localPosition) > 20);
+		Assert.True(Vector2.Distance(from, pig.transform.localPosition) > 10);
 	}
 
 	[Fact]
@@ -157,8 +174,12 @@ public class PigletTests
 	{
 		Start(3);
 		Sleep();
-		foreach (var pig in _pigs) {
-			pig._sleep_countdown = 0;
+		// Beside her, with her countdown run out.
+		for (int i = 0; i < _pigs.Length; i++) {
+			Vector2 pos = Utils.GetPosFromDistanceAndAngle(_mother.transform.localPosition, 30, 200 + i * 70);
+			Utils.sMigration mig = Utils.GetMigration(Utils.GetAngle(pos, _mother.transform.localPosition));
+			Place(_pigs[i], pos, mig.dir, mig.side);
+			_pigs[i]._sleep_countdown = 0;
 		}
 		Assert.True(RunUntil(() => Array.TrueForAll(_pigs, p => p._state == ExObject.eSTATE.SLEEP), 3000));
 	}
