@@ -119,9 +119,6 @@ public static class Scene
 		Add<GenericTarget>(View, "GenericTarget").gameObject.layer = LayerMask.NameToLayer("TARGET");
 		var food = Add<Food>(View, "Food");
 		Box(food.gameObject, "collider", 12, 8);
-		for (int i = 1; i <= 5; i++) {
-			Add<Butterfly>(View, "Butterfly_" + i);
-		}
 		var animals = new (string name, int count)[] { ("Flower", 30), ("Duck", 6), ("Penguin", 7), ("Rabbit", 4), ("Bambi", 3) };
 		foreach (var (name, count) in animals) {
 			for (int i = 1; i <= count; i++) {
@@ -147,6 +144,10 @@ public static class Scene
 		var setting = Add(null, "Setting");
 		foreach (var name in new[] { "Volume", "Review", "Recommend", "LangEn" }) {
 			Button<SettingButton>(setting, name, item);
+		}
+		// Last, so that the objects ZOrderManager orders keep their no below 84 (its _z_pos size).
+		for (int i = 1; i <= 5; i++) {
+			Add<Butterfly>(View, "Butterfly_" + i);
 		}
 	}
 
