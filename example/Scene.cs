@@ -73,6 +73,11 @@ public static class Scene
 		Sprite(pig, "shadow/shadow_parent", size);
 		Sprite(pig, "upper/shadow/shadow_parent", size);
 		var collider = Add(pig, "collider");
+		// The body box on "collider" itself, on the pig's layer: rays find a pig by it.
+		collider.layer = pig.layer;
+		var body = collider.AddComponent<BoxCollider2D>();
+		body.size = new Vector2(size * 1.6f, size * 0.6f);
+		body.offset = new Vector2(0, size * 0.3f);
 		Box(collider, "core", size * 1.4f, size * 0.5f, 0, size * 0.3f);
 		Box(collider, "flat", size * 1.8f, size * 0.7f, 0, size * 0.3f);
 	}
@@ -92,6 +97,9 @@ public static class Scene
 
 		var camera = Add(Add(null, "Character"), "Camera");
 		View = Add(camera, "View");
+		// Corners of the area the pigs roam (Pig._AREA_LIMIT_L_TOP / _R_BOTTOM).
+		Add(View, "AREA_LIMIT_L_TOP").transform.localPosition = new Vector2(-160, 250);
+		Add(View, "AREA_LIMIT_R_BOTTOM").transform.localPosition = new Vector2(160, -130);
 
 		var parent = Add(View, "ParentPig");
 		parent.layer = LayerMask.NameToLayer("PIG");
@@ -102,8 +110,8 @@ public static class Scene
 		for (int i = 1; i <= 4; i++) {
 			Box(core, "obstacle_" + i, 10, 10);
 		}
-		Box(parent, "collider_L", 40, 20, -20, 10);
-		Box(parent, "collider_R", 40, 20, 20, 10);
+		Box(parent, "collider_L", 40, 20, -20, 10).gameObject.AddComponent<PigSideCollider>()._side = ExObject.eSIDE.LEFT;
+		Box(parent, "collider_R", 40, 20, 20, 10).gameObject.AddComponent<PigSideCollider>()._side = ExObject.eSIDE.RIGHT;
 		Add<Boobs>(parent, "boobs");
 		foreach (var foot in new[] { "collider_forefoot_L", "collider_forefoot_R", "collider_backfoot_L", "collider_backfoot_R" }) {
 			Box(parent, foot, 6, 4);
@@ -118,7 +126,7 @@ public static class Scene
 
 		Add<GenericTarget>(View, "GenericTarget").gameObject.layer = LayerMask.NameToLayer("TARGET");
 		var food = Add<Food>(View, "Food");
-		Box(food.gameObject, "collider", 12, 8);
+		food._collider = Box(food.gameObject, "collider", 12, 8).gameObject;
 		var animals = new (string name, int count)[] { ("Flower", 30), ("Duck", 6), ("Penguin", 7), ("Rabbit", 4), ("Bambi", 3) };
 		foreach (var (name, count) in animals) {
 			for (int i = 1; i <= count; i++) {
@@ -134,16 +142,17 @@ public static class Scene
 
 		var item = LayerMask.NameToLayer("ITEM");
 		var status = Add(null, "Status");
-		Button<StatusButton>(Add(status, "CharacterArea"), "CharacterButton", item);
-		Button<StatusButton>(Add(status, "LevelArea"), "Level", item);
-		Button<StatusButton>(Add(status, "NodeArea"), "Node", item);
-		Button<Table>(null, "Meal", item);
+		Button<StatusButton>(Add(status, "CharacterArea"), "CharacterButton", item, Table.eBUTTON.CHARACTER);
+		Button<StatusButton>(Add(status, "LevelArea"), "Level", item, Table.eBUTTON.LEVEL);
+		Button<StatusButton>(Add(status, "NodeArea"), "Node", item, Table.eBUTTON.NODE);
+		Button<Table>(null, "Meal", item, Table.eBUTTON.MEAL);
 		var collection = Add(null, "Collection");
-		Button<Table>(collection, "Pedestal_1", item);
-		Button<Table>(collection, "Pedestal_6", item);
+		Button<Table>(collection, "Pedestal_1", item, Table.eBUTTON.COLLECTION);
+		Button<Table>(collection, "Pedestal_6", item, Table.eBUTTON.COLLECTION);
 		var setting = Add(null, "Setting");
-		foreach (var name in new[] { "Volume", "Review", "Recommend", "LangEn" }) {
-			Button<SettingButton>(setting, name, item);
+		foreach (var (name, type) in new[] { ("Volume", SettingButton.eSETTING_TYPE.BACK), ("Review", SettingButton.eSETTING_TYPE.REVIEW),
+				("Recommend", SettingButton.eSETTING_TYPE.RECOMMEND), ("LangEn", SettingButton.eSETTING_TYPE.LANG_EN) }) {
+			Button<SettingButton>(setting, name, item, Table.eBUTTON.SETTING)._setting_type = type;
 		}
 		// Last, so that the objects ZOrderManager orders keep their no below 84 (its _z_pos size).
 		for (int i = 1; i <= 5; i++) {
@@ -151,11 +160,16 @@ public static class Scene
 		}
 	}
 
-	static T Button<T>(GameObject parent, string name, int layer) where T : Table, new()
+	// The box sits on the button itself: the mother's core finds the Table on what it touches.
+	static T Button<T>(GameObject parent, string name, int layer, Table.eBUTTON type) where T : Table, new()
 	{
 		var b = Add<T>(parent, name);
 		b.gameObject.layer = layer;
-		b._box_collider = Box(b.gameObject, "collider", 30, 12);
+		b._type = type;
+		var box = b.gameObject.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(30, 12);
+		b._box_collider = box;
+		b._collider = b.gameObject;
 		return b;
 	}
 }
