@@ -74,7 +74,7 @@ public class ExObject : MonoBehaviour
 	}
 
 	public int no;
-	/// <summary>Whether the object is in play; an object that comes and goes (Food) sets it.</summary>
+	/// <summary>True while the object is on screen.</summary>
 	public bool running = true;
 	public ExObject.eSTATE _state;
 	public ExObject.eSTAY _stay_state;
