@@ -168,7 +168,7 @@ public class Pig : StateObject
 		Utils._view_obj = GameObject.Find("Character/Camera/View").transform;
 		_pm = GameObject.Find("PigManager").GetComponent<PigManager>();
 		if (d == null || Data._save_path != _d_path) {
-			d = new Data();
+			d = Data.Load();
 			_d_path = Data._save_path;
 		}
 		_sm = _pm._status;
