@@ -24,10 +24,11 @@ public class EventTests
 	static EventParentPig _mother;
 	static EventLittlePig[] _pigs;
 
-	static void Start(PigManager.eEVENT ev, int n = 10)
+	static void Start(PigManager.eEVENT ev)
 	{
+		const int n = 10;
 		Data._save_path = TestSave.Copy();
-		Scene.Build(n);
+		Scene.Build();
 		Engine.Run(3);
 		_pm = GameObject.Find("PigManager").GetComponent<PigManager>();
 		_mother = GameObject.Find("Character/Camera/View/ParentPig").GetComponent<EventParentPig>();
@@ -84,7 +85,7 @@ public class EventTests
 	[Fact]
 	public void ClearEventReturnsThePigletToNormalLife()
 	{
-		Start(PigManager.eEVENT.STATUS, 3);
+		Start(PigManager.eEVENT.STATUS);
 		var p = _pigs[0];
 		Assert.True(RunUntil(() => Get<object>(p, "_sub_state").ToString() == "TRACKING_FORCE", 500));
 		_pm._event = PigManager.eEVENT.NONE;
@@ -99,7 +100,7 @@ public class EventTests
 	[Fact]
 	public void IsAdequatePositionMeansWithinThreeOfTheSlot()
 	{
-		Start(PigManager.eEVENT.STATUS, 1);
+		Start(PigManager.eEVENT.STATUS);
 		var p = _pigs[0];
 		Vector2 slot = Get<PlayArea>(p, "_play_area").GetPlayPos(0, false);
 		p.transform.localPosition = slot + new Vector2(2.9f, 0);
@@ -113,7 +114,7 @@ public class EventTests
 	[InlineData(50f, ExObject.eSIDE.RIGHT)]
 	public void SearchPathWithoutAShortestPathGoesRoundTheMothersSide(float mother_x, ExObject.eSIDE side)
 	{
-		Start(PigManager.eEVENT.STATUS, 1);
+		Start(PigManager.eEVENT.STATUS);
 		var p = _pigs[0];
 		// No force target: ChkShortestPath has no result.
 		Get<ForceTarget>(p, "_force_target").Ignore();
