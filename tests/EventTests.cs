@@ -62,7 +62,9 @@ public class EventTests
 	public void StoneCircleSeatsTheMotherAtHerSpot()
 	{
 		Start(PigManager.eEVENT.STONE_CIRCLE);
-		Assert.True(RunUntil(() => _mother._stay_state == ExObject.eSTAY.SITTING && MotherFixed(), 3000));
+		_mother.transform.localPosition = new Vector2(90, -60);
+		Assert.False(MotherFixed());
+		Assert.True(RunUntil(() => _mother._stay_state == ExObject.eSTAY.SITTING && MotherFixed(), 9000), "mother " + _mother.transform.localPosition);
 		Engine.Run(200);
 		Assert.Equal(ExObject.eSTAY.SITTING, _mother._stay_state);
 	}
