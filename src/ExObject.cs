@@ -65,7 +65,7 @@ public class ExObject : MonoBehaviour
 		IGNORE = 2,
 	}
 
-	/// <summary>Which of the mother's side colliders (collider_L / collider_R, her front band) the object touches.</summary>
+	/// <summary>Which of the mother's side colliders (collider_L / collider_R, the front band of her body) the object touches.</summary>
 	public enum eCOLLISION
 	{
 		NULL,
@@ -116,30 +116,19 @@ public class ExObject : MonoBehaviour
 		}
 	}
 
-	// Piglets keep _parent_collision / _core_collision from their own triggers.
+	// Piglets keep the other flags from their own triggers (_from_front: her head half, collider_L;
+	// _from_back: her tail half, collider_R), and she clears those two when she wakes.
 	void SetCollision()
 	{
-		_collision_pos = Touch(_mother._L_collider.GetComponent<Collider2D>()) ? eCOLLISION.L
-			: Touch(_mother._R_collider.GetComponent<Collider2D>()) ? eCOLLISION.R : eCOLLISION.NULL;
-		bool flat = Touch(_mother._flat_collider);
+		bool l = Touch(_mother._L_collider.GetComponent<Collider2D>());
+		bool r = Touch(_mother._R_collider.GetComponent<Collider2D>());
+		_collision_pos = l ? eCOLLISION.L : r ? eCOLLISION.R : eCOLLISION.NULL;
 		if (!(this is Pig)) {
-			_parent_collision = flat;
+			_parent_collision = Touch(_mother._flat_collider);
 			_core_collision = Touch(_mother._core_collider);
+			_from_front = l;
+			_from_back = r;
 		}
-		// Reaching into her from below her core is from the front, from above it from the back.
-		Vector2 y = _box != null ? YRange(_box) : new Vector2(transform.position.y, transform.position.y);
-		Vector2 core = YRange((BoxCollider2D)_mother._core_collider);
-		_from_front = flat && y.x < core.x;
-		_from_back = flat && y.y > core.y;
-	}
-
-	// The lowest (x) and highest (y) world y of a box.
-	static Vector2 YRange(BoxCollider2D b)
-	{
-		float s = b.transform.lossyScale.y;
-		float c = b.transform.position.y + b.offset.y * s;
-		float h = Mathf.Abs(b.size.y * s) / 2;
-		return new Vector2(c - h, c + h);
 	}
 
 	bool Touch(Collider2D c)
