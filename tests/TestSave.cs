@@ -1,5 +1,8 @@
 using System.IO;
 
+// Every test builds the one scene the engine stand-in holds, so tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>Copies the example's sample save to a fresh file, so a test may change it.</summary>
 public static class TestSave
 {
