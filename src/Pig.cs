@@ -168,7 +168,7 @@ public class Pig : StateObject
 		Utils._view_obj = GameObject.Find("Character/Camera/View").transform;
 		_pm = GameObject.Find("PigManager").GetComponent<PigManager>();
 		if (d == null || Data._save_path != _d_path) {
-			d = new Data();
+			d = Data.Load();
 			_d_path = Data._save_path;
 		}
 		_sm = _pm._status;
@@ -561,8 +561,12 @@ public class Pig : StateObject
 		Move(ExObject.eSTATE.RUN);
 	}
 
+	/// <summary>
+	/// A pig without a dash of its own runs (LittlePig overrides it).
+	/// </summary>
 	protected virtual void StartDash()
 	{
+		StartRun();
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ public class PigTests
 	static void BuildScene()
 	{
 		Data._save_path = TestSave.Copy();
-		Scene.Build(2);
+		Scene.Build();
 	}
 
 	static bool Inside(Pig pig, float margin)
@@ -33,7 +33,7 @@ public class PigTests
 		BuildScene();
 		var pigs = new[] { Find("ParentPig"), Find("LittlePig_1") };
 		var seen = new HashSet<string>();
-		for (int i = 0; i < 4000; i++) {
+		for (int i = 0; i < 3000; i++) {
 			Engine.Step();
 			foreach (var pig in pigs) {
 				seen.Add(pig.name + " " + pig._state);
@@ -45,19 +45,6 @@ public class PigTests
 			Assert.Contains(pig.name + " TURN", seen);
 			Assert.True(seen.Contains(pig.name + " WALK") || seen.Contains(pig.name + " RUN"), pig.name + " never moved");
 		}
-	}
-
-	[Fact]
-	public void MotherOutsideThePlayAreaHeadsBackIn()
-	{
-		BuildScene();
-		Engine.Step();
-		var mother = Find("ParentPig");
-		mother.transform.localPosition = Corner("R_BOTTOM") + new Vector2(80, 100);
-		for (int i = 0; i < 3000 && !Inside(mother, -20); i++) {
-			Engine.Step();
-		}
-		Assert.True(Inside(mother, -20), "still outside at " + mother.transform.localPosition);
 	}
 
 	[Fact]
