@@ -23,6 +23,11 @@ public class Food : StateObject
 	int _eat_time;
 	GameObject _mouth;
 
+	void Awake()
+	{
+		running = false;
+	}
+
 	public void Appear(Data.eFOOD_TYPE type, Vector2 pos)
 	{
 		_type = type;
@@ -33,14 +38,12 @@ public class Food : StateObject
 		_appear_time = 0;
 		_left = 1;
 		_mouth = null;
-		running = true;
 	}
 
 	public void End()
 	{
 		_food_state = eFOOD_STATE.NONE;
 		_mouth = null;
-		running = false;
 	}
 
 	/// <summary>
