@@ -561,8 +561,12 @@ public class Pig : StateObject
 		Move(ExObject.eSTATE.RUN);
 	}
 
+	/// <summary>
+	/// A pig without a dash of its own runs (LittlePig overrides it).
+	/// </summary>
 	protected virtual void StartDash()
 	{
+		StartRun();
 	}
 
 	/// <summary>
