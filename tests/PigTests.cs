@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in, the save data and the view are static: test classes must not run at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class PigTests
 {
 	static Pig Find(string name)
