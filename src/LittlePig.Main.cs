@@ -211,6 +211,10 @@ public partial class LittlePig : Pig
 
 		_force_target.Owner(this);
 		_prev_position = transform.localPosition;
+		// A flight or a chase ends with its forced target.
+		if (_force_target.pos == Vector2.zero && (_sub_state == eSUB_STATE.AVOID || _sub_state == eSUB_STATE.TRACKING_FORCE)) {
+			_sub_state = eSUB_STATE.NORMAL;
+		}
 		if (_state == eSTATE.HIBER) {
 			// The save has left hibernation: stand up; OnHiber waits for the animation.
 			if (!_hiber_to_stand && !d.IsHibernation()) {
