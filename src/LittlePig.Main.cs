@@ -345,6 +345,12 @@ public partial class LittlePig : Pig
 			else if (n == "collider") {
 				_parent_collision = true;
 			}
+			else if (n == "collider_L") {
+				_from_front = true;		// her head half; she clears both when she wakes
+			}
+			else if (n == "collider_R") {
+				_from_back = true;
+			}
 		}
 		else {
 			Food food = OwnerOf<Food>(other);
