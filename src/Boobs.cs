@@ -51,9 +51,15 @@ public class Boobs : MonoBehaviour
 	public Color _color;
 	ExObject.eDIR _dir;
 	ExObject.eSIDE _side;
+	ParentPig _pig;
 	LittlePig[] _slot = new LittlePig[(int)ePOS.MAX];
 	int[] _sway = new int[(int)ePOS.MAX];
 	bool[] _correct = new bool[(int)LittlePig.eNUM.MAX];
+
+	void Awake()
+	{
+		_pig = transform.parent.GetComponent<ParentPig>();
+	}
 
 	public void Visible(float alpha)
 	{
@@ -90,8 +96,12 @@ public class Boobs : MonoBehaviour
 		return (_side == ExObject.eSIDE.RIGHT) ? new Vector2(-v.x, v.y) : v;
 	}
 
+	// Hidden teats lie where they will show: by her direction and side now.
 	Vector2 Head()
 	{
+		if (_alpha == 0) {
+			SetBoobsAll(_pig._direction, _pig._side);
+		}
 		float a = _gHEAD_ANGLE[(int)_dir] * Mathf.Deg2Rad;
 		return new Vector2(Mathf.Cos(a), Mathf.Sin(a));
 	}
