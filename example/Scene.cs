@@ -127,9 +127,6 @@ public static class Scene
 		Add<GenericTarget>(View, "GenericTarget").gameObject.layer = LayerMask.NameToLayer("TARGET");
 		var food = Add<Food>(View, "Food");
 		food._collider = Box(food.gameObject, "collider", 12, 8).gameObject;
-		for (int i = 1; i <= 5; i++) {
-			Add<Butterfly>(View, "Butterfly_" + i);
-		}
 		var animals = new (string name, int count)[] { ("Flower", 30), ("Duck", 6), ("Penguin", 7), ("Rabbit", 4), ("Bambi", 3) };
 		foreach (var (name, count) in animals) {
 			for (int i = 1; i <= count; i++) {
@@ -156,6 +153,10 @@ public static class Scene
 		foreach (var (name, type) in new[] { ("Volume", SettingButton.eSETTING_TYPE.BACK), ("Review", SettingButton.eSETTING_TYPE.REVIEW),
 				("Recommend", SettingButton.eSETTING_TYPE.RECOMMEND), ("LangEn", SettingButton.eSETTING_TYPE.LANG_EN) }) {
 			Button<SettingButton>(setting, name, item, Table.eBUTTON.SETTING)._setting_type = type;
+		}
+		// Last, so that the objects ZOrderManager orders keep their no below 84 (its _z_pos size).
+		for (int i = 1; i <= 5; i++) {
+			Add<Butterfly>(View, "Butterfly_" + i);
 		}
 	}
 
