@@ -121,7 +121,7 @@ public class Boobs : MonoBehaviour
 	{
 		int i = (int)pos;
 		Vector2 h = Head();
-		Vector2 v = new Vector2(0, 6) + new Vector2(-h.y, h.x) * (4 + (i % 2) * 3) - h * (i * 4 - 18);
+		Vector2 v = new Vector2(0, 6) + new Vector2(-h.y, h.x) * (4 + (i % 2) * 3) - h * (i * 6 - 27);
 		return (Vector2)transform.parent.localPosition + Mirror(v);
 	}
 
