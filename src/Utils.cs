@@ -84,7 +84,8 @@ public static class Utils
 
 	/// <summary>
 	/// One step (30 degrees) around the ring from dir/side toward target, the shorter way. A target
-	/// straight behind is reached through the front: LEFT turns down its side, RIGHT likewise.
+	/// straight behind is reached through the front: LEFT turns down its side, RIGHT likewise. A
+	/// used-up target (dir IGNORE) leaves the heading as it is.
 	/// </summary>
 	public static Utils.sMigration GetNextToTarget(ExObject.eDIR dir, ExObject.eSIDE side, Utils.sMigration target)
 	{
@@ -99,6 +100,9 @@ public static class Utils
 
 	static sMigration NextTo(ExObject.eDIR dir, ExObject.eSIDE side, sMigration target, bool keep_side)
 	{
+		if (target.dir == ExObject.eDIR.IGNORE) {
+			return new sMigration(dir, side);
+		}
 		float a = GetStandardAngle(dir, side);
 		float delta = Mathf.DeltaAngle(a, GetStandardAngle(target.dir, target.side));
 		if (Mathf.Abs(delta) < 15) {
