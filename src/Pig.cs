@@ -412,12 +412,15 @@ public class Pig : StateObject
 	}
 
 	/// <summary>
-	/// The distance, halved until a target along _angle stays inside the play area (when the pig is
-	/// inside it).
+	/// The distance, no farther than the forced target, halved until a target along _angle stays
+	/// inside the play area (when the pig is inside it).
 	/// </summary>
 	protected float TargetDistance(float distance)
 	{
 		Vector2 pos = transform.localPosition;
+		if (_force_target.pos != Vector2.zero) {
+			distance = Mathf.Min(distance, _force_target.Distance(pos));
+		}
 		while (distance > 1 && InArea(pos, 0) && !InArea(Utils.GetPosFromDistanceAndAngle(pos, distance, _angle), 0)) {
 			distance *= 0.5f;
 		}
@@ -453,7 +456,7 @@ public class Pig : StateObject
 		Utils.sMigration m = _force_target.GetMigration(transform.localPosition);
 		if ((_direction == m.dir && _side == m.side) || 20 > _force_target.Distance(transform.localPosition)) {
 			_angle = Utils.GetAngle(transform.localPosition, _force_target.pos);
-			float distance = Mathf.Min(TargetDistance(Random.Range(10, 25)), _force_target.Distance(transform.localPosition));
+			float distance = TargetDistance(Random.Range(10, 25));
 			_target = Utils.GetPosFromDistanceAndAngle(transform.localPosition, distance, _angle);
 			StartMoving();
 		}
@@ -612,9 +615,28 @@ public class Pig : StateObject
 		}
 		else {
 			SetWalkAnimation(_direction, _face_dir, 0, 0);
+			int cut = WalkEndMinusFrame();
+			if (cut > 0) {
+				SetWalkAnimation(_direction, _face_dir, 0, cut);
+			}
 			SetWalkCollider();
 			PlayActionSound(_clip_walk, 1);
 		}
+	}
+
+	// A walk onto the forced target has its first cycle cut so that its last cycle ends in the step
+	// before the one that reaches the target (the walk moves 0.8 x _walk_speed a second and each
+	// later cycle plays whole): it then stops there instead of overshooting.
+	int WalkEndMinusFrame()
+	{
+		if (_force_target.pos == Vector2.zero || 2 <= Vector2.Distance(_force_target.pos, _target)) {
+			return 0;
+		}
+		int all = Script_SpriteStudio_Root.FRAME_COUNT;
+		float rate = _sprite.RateSpeed * Script_SpriteStudio_Root.FPS * Time.deltaTime;
+		int steps = Mathf.Max(1, Mathf.FloorToInt((Vector2.Distance(transform.localPosition, _target) - 0.01f) / (_walk_speed * 0.8f * Time.deltaTime)) + 1);
+		int first = (steps - 1) % Mathf.CeilToInt(all / rate) + 1;
+		return all - Mathf.Min(all, Mathf.FloorToInt(rate * first));
 	}
 
 	/// <summary>

@@ -58,7 +58,7 @@ public class PlayArea
 		Vector2 center = pm._parent_pig.transform.localPosition;
 		Vector2 pos;
 		if (pm._event == PigManager.eEVENT.STATUS) {
-			pos = _gSTATUS_PARENT_POS + new Vector2(40 + (no % 5) * 18, -20 - (no / 5) * 18);
+			pos = _gSTATUS_PARENT_POS + new Vector2(40 + (no % 5) * 28, -20 - (no / 5) * 18);
 		}
 		else if (pm._event == PigManager.eEVENT.STONE_CIRCLE) {
 			pos = Utils.GetPosFromDistanceAndAngle(center, 50, 108 + no * 36);
