@@ -216,10 +216,10 @@ public partial class LittlePig : Pig
 			_sub_state = eSUB_STATE.NORMAL;
 		}
 		if (_state == eSTATE.HIBER) {
-			// The save has left hibernation: stand up; OnHiber waits for the animation.
-			if (!_hiber_to_stand && !d.IsHibernation()) {
+			// The mother has stood up from hibernation: so do the piglets; OnHiber waits for the animation.
+			if (!_hiber_to_stand && _parent_pig._state != eSTATE.HIBER) {
 				_hiber_to_stand = true;
-				SetStayAnimation(_direction, eFACE_DIR.FRONT);
+				SetWakeupAnimation();
 			}
 		}
 		else {
@@ -796,12 +796,21 @@ public partial class LittlePig : Pig
 		obj._geton_obj = this;
 	}
 
+	/// <summary>
+	/// A rider letting go frees its mount too; a mount letting go leaves a piglet still on it
+	/// its own link, and that piglet gets off by itself.
+	/// </summary>
 	protected void InitGetonObj()
 	{
-		if (_geton_obj != null && _geton_obj._geton_obj == this) {
+		if (_geton_obj != null && _geton_obj._geton_obj == this && !IsGettingOn(_geton_obj as LittlePig)) {
 			_geton_obj._geton_obj = null;
 		}
 		_geton_obj = null;
+	}
+
+	static bool IsGettingOn(LittlePig lp)
+	{
+		return lp != null && (Tag(eSTAY.TAG_GETON, lp._stay_state) || Tag(eFEED_GO_BOOBS_STATE.TAG_GETON, lp._feed_go_boobs_state));
 	}
 
 	/// <summary>
@@ -920,6 +929,13 @@ public partial class LittlePig : Pig
 	{
 		_geton_start = false;
 		_state = eSTATE.STAY;
+		if (_geton_obj == null && !_climb && _enter_box == null) {
+			// Nothing left under it (its ride has gone): it is off at once.
+			_stay_state = eSTAY.NORMAL;
+			SetPartsHideDefault();
+			SetNextBehavior();
+			return;
+		}
 		_stay_state = eSTAY.GET_OFF;
 		if (_climb) {
 			_climb_target = Utils.GetPosFromDistanceAndAngle(transform.localPosition, 100.0f, Utils.GetParentSleepAvoidAngle(_parent_pig, transform.position));

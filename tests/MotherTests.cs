@@ -34,6 +34,14 @@ public class MotherTests
 
 	static Vector2 Pos => _mom.transform.localPosition;
 
+	static bool Piglets(Func<LittlePig, bool> all)
+	{
+		for (int i = 1; i <= 10; i++) {
+			if (!all(GameObject.Find("Character/Camera/View/LittlePig_" + i).GetComponent<LittlePig>())) return false;
+		}
+		return true;
+	}
+
 	// Puts a button right under her core; its first frame there is the trigger's Enter.
 	static void UnderCore(string button)
 	{
@@ -81,10 +89,13 @@ public class MotherTests
 		Assert.Equal(Vector2.zero, core.size);
 		Engine.Run(100);
 		Assert.Equal(ExObject.eSTATE.HIBER, _mom._state);
+		Assert.True(Piglets(p => p._state == ExObject.eSTATE.HIBER));
 		Save.D.season = Data.eSEASON.SPRING;
 		Assert.True(RunUntil(() => _mom._state == ExObject.eSTATE.STAY, 200));
 		Assert.NotEqual(Vector2.zero, core.size);
 		Assert.True(_pm._status._unlock);
+		// The piglets stand up after her.
+		Assert.True(RunUntil(() => Piglets(p => p._state != ExObject.eSTATE.HIBER), 100));
 	}
 
 	[Fact]
