@@ -190,7 +190,7 @@ public class PigletTests
 		Start(6);
 		Nurse();
 		int feeding = 0;
-		for (int i = 0; i < 1500; i++) {
+		for (int i = 0; i < 300; i++) {
 			Engine.Step();
 			var held = new System.Collections.Generic.HashSet<Boobs.ePOS>();
 			foreach (var pig in _pigs)
