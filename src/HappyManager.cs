@@ -8,15 +8,6 @@ public class HappyManager
 {
 	public void TimesOccurHappy(int point, string message)
 	{
-		PigData.Get().AddHappyPoint(point);
-	}
-
-	// Pig.d, the save data every pig shares, is reachable only from a Pig.
-	class PigData : Pig
-	{
-		public static Data Get()
-		{
-			return d;
-		}
+		Pig.d.AddHappyPoint(point);
 	}
 }

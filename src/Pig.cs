@@ -37,7 +37,7 @@ public class Pig : StateObject
 	}
 
 	public const int NO_IGNORE = 9999;
-	protected static Data d;
+	public static Data d;
 	static string _d_path;
 
 	/// <summary>

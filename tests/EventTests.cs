@@ -2,24 +2,12 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Members;
 
 /// <summary>The events PigManager runs (STATUS, STONE_CIRCLE, TRACKING), set on the scene's PigManager as the event screens do.</summary>
 [Collection("Scene")]
 public class EventTests
 {
-	const BindingFlags BF = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-	static FieldInfo Field(Type t, string n)
-	{
-		for (; t != null; t = t.BaseType) {
-			var f = t.GetField(n, BF | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(n);
-	}
-
-	static T Get<T>(object o, string n) => (T)Field(o.GetType(), n).GetValue(o);
-
 	static PigManager _pm;
 	static EventParentPig _mother;
 	static EventLittlePig[] _pigs;
@@ -40,7 +28,7 @@ public class EventTests
 
 	static Vector2 Slot(EventLittlePig p) => Get<PlayArea>(p, "_play_area").GetPlayPos(p.no, true);
 	static float ToSlot(EventLittlePig p) => Vector2.Distance(p.transform.localPosition, Slot(p));
-	static bool MotherFixed() => (bool)typeof(ParentPig).GetMethod("IsFixedPos", BF).Invoke(_mother, null);
+	static bool MotherFixed() => (bool)typeof(ParentPig).GetMethod("IsFixedPos", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_mother, null);
 
 	static bool RunUntil(Func<bool> done, int steps)
 	{

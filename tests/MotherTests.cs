@@ -6,9 +6,6 @@ using Xunit;
 [Collection("Scene")]
 public class MotherTests
 {
-	// Pig.d, the save data the pigs share.
-	class Save : Pig { public static Data D => d; }
-
 	static ParentPig _mom;
 	static PigManager _pm;
 
@@ -54,9 +51,9 @@ public class MotherTests
 	{
 		Start(d => d.stomach[0] = 5);
 		Assert.True(RunUntil(() => _mom._feed_state == ParentPig.eFEED.FEEDING && _mom._boobs._pigs_count == 10, 3000));
-		Save.D.milk = 2;
+		Pig.d.milk = 2;
 		Assert.True(RunUntil(() => ParentPig.Tag(ParentPig.eFEED.TAG_TROUBLE, _mom._feed_state), 200));
-		Assert.Equal(0, Save.D.milk);
+		Assert.Equal(0, Pig.d.milk);
 	}
 
 	[Fact]
@@ -66,7 +63,7 @@ public class MotherTests
 		Vector2 nose = _mom.PartsPos(Pig.ePARTS.NOSE);
 		_mom.AppearFood(Data.eFOOD_TYPE.GRASS, nose + (nose - Pos).normalized * 40);
 		Assert.Equal(Food.eFOOD_STATE.APPEAR, _mom._food._food_state);
-		Assert.True(RunUntil(() => Save.D.milk > 50, 3000));
+		Assert.True(RunUntil(() => Pig.d.milk > 50, 3000));
 		Assert.True(RunUntil(() => _mom._food._food_state == Food.eFOOD_STATE.NONE, 300));
 	}
 
@@ -76,7 +73,7 @@ public class MotherTests
 		Start(d => { d.sleepiness = 0; d.born[0] = 0; });
 		Assert.True(RunUntil(() => _mom._sleep_state == Pig.eSLEEP.SLEEPING, 3000));
 		Assert.True(RunUntil(() => _mom._state == ExObject.eSTATE.STAY, 3000));
-		Assert.Equal(10, Save.D.sleepiness);
+		Assert.Equal(10, Pig.d.sleepiness);
 	}
 
 	[Fact]
@@ -90,7 +87,7 @@ public class MotherTests
 		Engine.Run(100);
 		Assert.Equal(ExObject.eSTATE.HIBER, _mom._state);
 		Assert.True(Piglets(p => p._state == ExObject.eSTATE.HIBER));
-		Save.D.season = Data.eSEASON.SPRING;
+		Pig.d.season = Data.eSEASON.SPRING;
 		Assert.True(RunUntil(() => _mom._state == ExObject.eSTATE.STAY, 200));
 		Assert.NotEqual(Vector2.zero, core.size);
 		Assert.True(_pm._status._unlock);
@@ -149,10 +146,10 @@ public class MotherTests
 		});
 		_pm._tab = PigManager.eTAB.MODE_3;
 		_mom.AppearFood(Data.eFOOD_TYPE.GRASS, _mom.PartsPos(Pig.ePARTS.NOSE));
-		Assert.True(RunUntil(() => Save.D.milk > 50, 10));
+		Assert.True(RunUntil(() => Pig.d.milk > 50, 10));
 		Assert.Equal(unlock, _pm._food._new_food);
 		for (int f = (int)Data.eFOOD_TYPE.STRAWBERRY; f < (int)Data.eFOOD_TYPE.NONE; f++) {
-			Assert.Equal(f == (int)unlock || f == 2 || f == 3, Save.D.food_enable[f] != 0);
+			Assert.Equal(f == (int)unlock || f == 2 || f == 3, Pig.d.food_enable[f] != 0);
 		}
 	}
 

@@ -2,38 +2,13 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Members;
 using PigAnimation;
 
 /// <summary>The piglets' jobs, each run through the scene and the engine loop, then the rules under them.</summary>
 [Collection("Scene")]
 public class PigletTests
 {
-	const BindingFlags BF = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-	static FieldInfo Field(Type t, string n)
-	{
-		for (; t != null; t = t.BaseType) {
-			var f = t.GetField(n, BF | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(n);
-	}
-
-	static T Get<T>(object o, string n) => (T)Field(o.GetType(), n).GetValue(o);
-	static void Set(object o, string n, object v) => Field(o.GetType(), n).SetValue(o, v);
-
-	static void Call(object o, string n, params object[] a)
-	{
-		for (var t = o.GetType(); t != null; t = t.BaseType) {
-			foreach (var m in t.GetMethods(BF | BindingFlags.DeclaredOnly))
-				if (m.Name == n && m.GetParameters().Length == a.Length) {
-					m.Invoke(o, a);
-					return;
-				}
-		}
-		throw new MissingMethodException(n);
-	}
-
 	// The sample save with every skill of every character mastered.
 	static string MasterSave()
 	{
