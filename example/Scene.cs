@@ -83,9 +83,9 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// Creates every object the scripts find, with its components, and the given number of piglets.
+	/// Creates every object the scripts find, with its components: ZOrderManager needs all ten piglets.
 	/// </summary>
-	public static void Build(int piglets = 10)
+	public static void Build()
 	{
 		GameObject.DestroyAll();
 		_next_no = 11;
@@ -117,7 +117,7 @@ public static class Scene
 			Box(parent, foot, 6, 4);
 		}
 
-		for (int i = 1; i <= piglets; i++) {
+		for (int i = 1; i <= 10; i++) {
 			var pig = Add(View, "LittlePig_" + i);
 			pig.layer = LayerMask.NameToLayer("LITTLE_PIG");
 			pig.AddComponent<EventLittlePig>().no = i - 1;
