@@ -674,7 +674,6 @@ public partial class LittlePig : Pig
 				_sleep_countdown != 0 && Random.Range(0, 20) == 0) {
 				StartPlayfulClimb();
 			}
-			return;
 		}
 		if (_core_collision && _parent_pig._state != eSTATE.FEED) {
 			Vector2 ap = Utils.GetAvoidPosFromTarget(_parent_pig.transform.localPosition, transform.localPosition);

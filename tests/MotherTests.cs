@@ -70,10 +70,19 @@ public class MotherTests
 	[Fact]
 	public void SleepySaveSleepsAndWakes()
 	{
-		Start(d => { d.sleepiness = 0; d.born[0] = 0; });
+		// Every skill mastered: the piglets sleep by her, and leave her core once awake.
+		Start(d => {
+			d.sleepiness = 0;
+			d.born[0] = 0;
+			foreach (var c in d.character)
+				foreach (var n in c.node)
+					foreach (var e in n.data)
+						e.master = true;
+		});
 		Assert.True(RunUntil(() => _mom._sleep_state == Pig.eSLEEP.SLEEPING, 3000));
 		Assert.True(RunUntil(() => _mom._state == ExObject.eSTATE.STAY, 3000));
 		Assert.Equal(10, Pig.d.sleepiness);
+		Assert.True(Piglets(p => p._state != ExObject.eSTATE.SLEEP));
 	}
 
 	[Fact]
