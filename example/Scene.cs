@@ -127,10 +127,14 @@ public static class Scene
 		Add<GenericTarget>(View, "GenericTarget").gameObject.layer = LayerMask.NameToLayer("TARGET");
 		var food = Add<Food>(View, "Food");
 		food._collider = Box(food.gameObject, "collider", 12, 8).gameObject;
-		var animals = new (string name, int count)[] { ("Flower", 30), ("Duck", 6), ("Penguin", 7), ("Rabbit", 4), ("Bambi", 3) };
-		foreach (var (name, count) in animals) {
+		// Each in its own place along the edges of the area, away from the mother's spot and the piglets' ring round it.
+		var animals = new (string name, int count, Vector2 from, Vector2 step)[] {
+			("Flower", 30, new Vector2(-150, 235), new Vector2(10, 0)), ("Duck", 6, new Vector2(-150, -120), new Vector2(12, 0)),
+			("Penguin", 7, new Vector2(150, -120), new Vector2(-12, 0)), ("Rabbit", 4, new Vector2(-150, 160), new Vector2(14, 0)),
+			("Bambi", 3, new Vector2(150, 160), new Vector2(-14, 0)) };
+		foreach (var (name, count, from, step) in animals) {
 			for (int i = 1; i <= count; i++) {
-				Add<ExObject>(View, name + "_" + i);
+				Add<ExObject>(View, name + "_" + i).transform.localPosition = from + step * (i - 1);
 			}
 		}
 		for (int i = 1; i <= 6; i++) {
@@ -138,35 +142,39 @@ public static class Scene
 			var chick = Add<Chick>(View, "Chick_" + i).gameObject;
 			chick.layer = LayerMask.NameToLayer("ITEM");
 			chick.AddComponent<BoxCollider2D>().size = new Vector2(8, 8);
+			chick.transform.localPosition = new Vector2(-160 + i * 10, 200);
 		}
 		var box = Add<PresentBox>(View, "PresentBox");
+		box.transform.localPosition = new Vector2(-120, -60);
 		Box(box.gameObject, "collider", 30, 20);
-		Add<ExObject>(View, "GiftBox");
+		Add<ExObject>(View, "GiftBox").transform.localPosition = new Vector2(120, -60);
 
 		var item = LayerMask.NameToLayer("ITEM");
 		var status = Add(null, "Status");
-		Button<StatusButton>(Add(status, "CharacterArea"), "CharacterButton", item, Table.eBUTTON.CHARACTER);
-		Button<StatusButton>(Add(status, "LevelArea"), "Level", item, Table.eBUTTON.LEVEL);
-		Button<StatusButton>(Add(status, "NodeArea"), "Node", item, Table.eBUTTON.NODE);
-		Button<Table>(null, "Meal", item, Table.eBUTTON.MEAL);
+		// The buttons lie on the panels at the foot of the screen.
+		Button<StatusButton>(Add(status, "CharacterArea"), "CharacterButton", item, Table.eBUTTON.CHARACTER, -100, -110);
+		Button<StatusButton>(Add(status, "LevelArea"), "Level", item, Table.eBUTTON.LEVEL, 0, -110);
+		Button<StatusButton>(Add(status, "NodeArea"), "Node", item, Table.eBUTTON.NODE, 100, -110);
+		Button<Table>(null, "Meal", item, Table.eBUTTON.MEAL, 0, -90);
 		var collection = Add(null, "Collection");
-		Button<Table>(collection, "Pedestal_1", item, Table.eBUTTON.COLLECTION);
-		Button<Table>(collection, "Pedestal_6", item, Table.eBUTTON.COLLECTION);
+		Button<Table>(collection, "Pedestal_1", item, Table.eBUTTON.COLLECTION, -60, -100);
+		Button<Table>(collection, "Pedestal_6", item, Table.eBUTTON.COLLECTION, 60, -100);
 		var setting = Add(null, "Setting");
-		foreach (var (name, type) in new[] { ("Volume", SettingButton.eSETTING_TYPE.BACK), ("Review", SettingButton.eSETTING_TYPE.REVIEW),
-				("Recommend", SettingButton.eSETTING_TYPE.RECOMMEND), ("LangEn", SettingButton.eSETTING_TYPE.LANG_EN) }) {
-			Button<SettingButton>(setting, name, item, Table.eBUTTON.SETTING)._setting_type = type;
+		foreach (var (name, type, x) in new[] { ("Volume", SettingButton.eSETTING_TYPE.BACK, -120), ("Review", SettingButton.eSETTING_TYPE.REVIEW, -40),
+				("Recommend", SettingButton.eSETTING_TYPE.RECOMMEND, 40), ("LangEn", SettingButton.eSETTING_TYPE.LANG_EN, 120) }) {
+			Button<SettingButton>(setting, name, item, Table.eBUTTON.SETTING, x, -125)._setting_type = type;
 		}
 		// Last, so that the objects ZOrderManager orders keep their no below 84 (its _z_pos size).
 		for (int i = 1; i <= 5; i++) {
-			Add<Butterfly>(View, "Butterfly_" + i);
+			Add<Butterfly>(View, "Butterfly_" + i).transform.localPosition = new Vector2(-150 + i * 50, 245);
 		}
 	}
 
 	// The box sits on the button itself: the mother's core finds the Table on what it touches.
-	static T Button<T>(GameObject parent, string name, int layer, Table.eBUTTON type) where T : Table, new()
+	static T Button<T>(GameObject parent, string name, int layer, Table.eBUTTON type, float x, float y) where T : Table, new()
 	{
 		var b = Add<T>(parent, name);
+		b.transform.localPosition = new Vector2(x, y);
 		b.gameObject.layer = layer;
 		b._type = type;
 		var box = b.gameObject.AddComponent<BoxCollider2D>();

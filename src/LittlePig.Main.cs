@@ -395,7 +395,10 @@ public partial class LittlePig : Pig
 			}
 		}
 		else if (open) {
-			if ((_state == eSTATE.STAY && (_stay_state == eSTAY.NORMAL || _stay_state == eSTAY.STRUGGLE)) || IsMove() || _state == eSTATE.TURN) {
+			if (_enter_box != null && _stay_state == eSTAY.LOOKIN) {
+				_play_count = 0;		// she calls: it climbs out at the end of this look
+			}
+			else if ((_state == eSTATE.STAY && (_stay_state == eSTAY.NORMAL || _stay_state == eSTAY.STRUGGLE)) || IsMove() || _state == eSTATE.TURN) {
 				if (!_climb && _climb_button == null && _enter_box == null && _geton_obj == null && _feed_go_boobs_state == eFEED_GO_BOOBS_STATE.NONE) {
 					GoToBoobs();
 				}
@@ -968,7 +971,7 @@ public partial class LittlePig : Pig
 	}
 
 	/// <summary>
-	/// A feeding sibling holds the way to the teat: climb over it (OnDash runs OnDashGetOn).
+	/// A feeding sibling holds the way to the teat: climb over it, the nose aimed at the teat (OnDash runs OnDashGetOn).
 	/// </summary>
 	protected void StartGetOnOtherFeed(LittlePig other)
 	{
@@ -976,7 +979,7 @@ public partial class LittlePig : Pig
 		_state = eSTATE.DASH;
 		_feed_go_boobs_state = eFEED_GO_BOOBS_STATE.GETON;
 		SetGetonObj(other);
-		_target = GetBoobsTargetFitNose();
+		_target = _force_target.pos - ((Vector2)PartsPos(ePARTS.NOSE) - (Vector2)transform.localPosition);
 		SetGetOnAnimation();
 		SetStayCollider();
 		Utils.TurnTo(_side, transform);

@@ -12,10 +12,11 @@ public class PresentBox : StateObject
 	public eBOX_STATE _box_state = eBOX_STATE.NORMAL;
 	public Table _pedestal;
 	ArrayList _pigs = new ArrayList();
+	ArrayList _leaving = new ArrayList();
 
 	public bool IsPossibleToEnter(LittlePig pig)
 	{
-		return _box_state == eBOX_STATE.NORMAL && !_pigs.Contains(pig) && _pigs.Count < _gCAPACITY;
+		return _box_state == eBOX_STATE.NORMAL && pig._feed_state == LittlePig.eFEED_STATE.NONE && !_pigs.Contains(pig) && !_leaving.Contains(pig) && _pigs.Count < _gCAPACITY;
 	}
 
 	/// <summary>
@@ -32,6 +33,7 @@ public class PresentBox : StateObject
 	public void ExitBox(LittlePig pig)
 	{
 		_pigs.Remove(pig);
+		_leaving.Add(pig);
 	}
 
 	/// <summary>
@@ -48,6 +50,12 @@ public class PresentBox : StateObject
 	{
 		if (_collider == null) {
 			_collider = transform.Find("collider").gameObject;
+		}
+		// A piglet that has climbed out may come in again once it is clear of the box.
+		for (int i = _leaving.Count - 1; i >= 0; i--) {
+			if (!_collider.GetComponent<Collider2D>().IsTouching(((LittlePig)_leaving[i])._collider.GetComponent<Collider2D>())) {
+				_leaving.RemoveAt(i);
+			}
 		}
 		if (_box_state != eBOX_STATE.NORMAL && _pigs.Count > 0) {
 			ArrayList pigs = new ArrayList(_pigs);

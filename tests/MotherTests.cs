@@ -9,13 +9,14 @@ public class MotherTests
 	static ParentPig _mom;
 	static PigManager _pm;
 
-	static void Start(Action<Data> save)
+	static void Start(Action<Data> save, int seed = 12345)
 	{
 		Data._save_path = TestSave.Copy();
 		var d = Data.Load();
 		save(d);
 		d.Save();
 		Scene.Build();
+		UnityEngine.Random.InitState(seed);
 		Engine.Step();
 		_mom = GameObject.Find("Character/Camera/View/ParentPig").GetComponent<ParentPig>();
 		_pm = GameObject.Find("PigManager").GetComponent<PigManager>();
@@ -46,14 +47,28 @@ public class MotherTests
 		Engine.Step();
 	}
 
-	[Fact]
-	public void NursingDrainsMilkToTheTroubleLoop()
+	// The sample save, and one with every skill mastered and hungry piglets.
+	[Theory]
+	[InlineData(false, 12345)]
+	[InlineData(true, 1)]
+	public void NursingDrainsMilkToTheTroubleLoop(bool master, int seed)
 	{
-		Start(d => d.stomach[0] = 5);
+		Start(d => {
+			d.stomach[0] = 5;
+			if (master) {
+				foreach (var c in d.character)
+					foreach (var n in c.node)
+						foreach (var e in n.data)
+							e.master = true;
+				for (int i = 1; i < d.stomach.Length; i++) d.stomach[i] = 20;
+			}
+		}, seed);
 		Assert.True(RunUntil(() => _mom._feed_state == ParentPig.eFEED.FEEDING && _mom._boobs._pigs_count == 10, 3000));
 		Pig.d.milk = 2;
 		Assert.True(RunUntil(() => ParentPig.Tag(ParentPig.eFEED.TAG_TROUBLE, _mom._feed_state), 200));
 		Assert.Equal(0, Pig.d.milk);
+		// The piglets let go and she stands up.
+		Assert.True(RunUntil(() => _mom._state != ExObject.eSTATE.FEED && Piglets(p => p._state != ExObject.eSTATE.FEED), 3000));
 	}
 
 	[Fact]
