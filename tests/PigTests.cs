@@ -45,6 +45,15 @@ public class PigTests
 			Assert.Contains(pig.name + " TURN", seen);
 			Assert.True(seen.Contains(pig.name + " WALK") || seen.Contains(pig.name + " RUN"), pig.name + " never moved");
 		}
+
+		// Walking and running not mastered (nodes 3, 5, 7, 8, 9): no pig walks or runs, not even to a forced target.
+		Data._save_path = TestSave.Master(3, 5, 7, 8, 9);
+		Scene.Build();
+		for (int i = 0; i < 1500; i++) {
+			Engine.Step();
+			foreach (var pig in Scene.View.transform.GetComponentsInChildren<Pig>())
+				Assert.True(pig._state != ExObject.eSTATE.WALK && pig._state != ExObject.eSTATE.RUN && pig._state != ExObject.eSTATE.DASH, pig.name + " " + pig._state + " at step " + i);
+		}
 	}
 
 	[Fact]

@@ -9,26 +9,13 @@ using PigAnimation;
 [Collection("Scene")]
 public class PigletTests
 {
-	// The sample save with every skill of every character mastered.
-	static string MasterSave()
-	{
-		string path = TestSave.Copy();
-		var json = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(path));
-		foreach (var c in json["character"].AsArray())
-			foreach (var n in c["node"].AsArray())
-				foreach (var e in n["data"].AsArray())
-					e["master"] = true;
-		System.IO.File.WriteAllText(path, json.ToJsonString());
-		return path;
-	}
-
 	static ParentPig _mother;
 	static LittlePig[] _pigs;
 
 	// The scene with a save where every motion is mastered, a few frames run, and only n piglets left in it.
 	static void Start(int n)
 	{
-		Data._save_path = MasterSave();
+		Data._save_path = TestSave.Master();
 		Scene.Build();
 		Engine.Run(3);
 		_mother = GameObject.Find("Character/Camera/View/ParentPig").GetComponent<ParentPig>();
