@@ -468,7 +468,7 @@ public class Pig : StateObject
 	/// <summary>
 	/// Picks the next state (GetNextState) and starts it. Outside the play area, or with a forced
 	/// target, a move heads for the target instead (ContinueGotoScreen), if walking is mastered; a
-	/// stay may become sitting.
+	/// stay that follows a stay may become sitting.
 	/// </summary>
 	protected void SetNextBehavior()
 	{
@@ -499,7 +499,7 @@ public class Pig : StateObject
 		else if (next == ExObject.eSTATE.TURN) {
 			StartTurn(Utils.GetNextTo(this, _direction, _side, _prev_direction));
 		}
-		else if (IsPossibleToSitting(_face_dir)) {
+		else if (_state == ExObject.eSTATE.STAY && IsPossibleToSitting(_face_dir)) {
 			StartSitting();
 		}
 		else {

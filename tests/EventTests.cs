@@ -12,10 +12,10 @@ public class EventTests
 	static EventParentPig _mother;
 	static EventLittlePig[] _pigs;
 
-	static void Start(PigManager.eEVENT ev)
+	static void Start(PigManager.eEVENT ev, string save = null)
 	{
 		const int n = 10;
-		Data._save_path = TestSave.Copy();
+		Data._save_path = save ?? TestSave.Copy();
 		Scene.Build();
 		Engine.Run(3);
 		_pm = GameObject.Find("PigManager").GetComponent<PigManager>();
@@ -46,13 +46,24 @@ public class EventTests
 			string.Join(", ", Array.ConvertAll(_pigs, p => p.no + ":" + ToSlot(p).ToString("0") + " " + p._state + "/" + p._stay_state)));
 	}
 
-	[Fact]
-	public void StoneCircleSeatsTheMotherAtHerSpot()
+	static bool FacesMother(EventLittlePig p)
 	{
-		Start(PigManager.eEVENT.STONE_CIRCLE);
+		Utils.sMigration m = Utils.GetMigration(Utils.GetAngle(Slot(p), _mother.transform.localPosition));
+		return p._direction == m.dir && p._side == m.side;
+	}
+
+	static string Piglets() => string.Join(", ", Array.ConvertAll(_pigs, p => p.no + ":" + ToSlot(p).ToString("0") + " " + p._state + "/" + p._stay_state + " " + p._direction + "/" + p._side));
+
+	[Fact]
+	public void StoneCircleSeatsTheMotherAtHerSpotAndThePigletsFacingHer()
+	{
+		Start(PigManager.eEVENT.STONE_CIRCLE, TestSave.Master());
 		_mother.transform.localPosition = new Vector2(90, -60);
 		Assert.False(MotherFixed());
 		Assert.True(RunUntil(() => _mother._stay_state == ExObject.eSTAY.SITTING && MotherFixed(), 9000), "mother " + _mother.transform.localPosition);
+		// Each piglet takes its slot, turns to face her, then sits.
+		Assert.True(RunUntil(() => Array.TrueForAll(_pigs, p => ToSlot(p) < 3 && p._stay_state == ExObject.eSTAY.SITTING), 9000), Piglets());
+		Assert.True(Array.TrueForAll(_pigs, FacesMother), Piglets());
 		Engine.Run(200);
 		Assert.Equal(ExObject.eSTAY.SITTING, _mother._stay_state);
 	}
