@@ -689,7 +689,7 @@ public class Pig : StateObject
 	}
 
 	/// <summary>
-	/// Sitting ends once its loops are used up.
+	/// Sitting or sleeping ends once its loops are used up.
 	/// </summary>
 	protected virtual bool IsNeedStop()
 	{
@@ -716,8 +716,8 @@ public class Pig : StateObject
 
 	/// <summary>
 	/// Runs at each end of a sleep animation: lying down becomes sleeping; each sleep loop uses
-	/// one of _play_count (Sleeping may change the pose) and at 0 she wakes; the wake-up ends the
-	/// sleep (FinishedSleep) and the next behaviour starts.
+	/// one of _play_count (Sleeping may change the pose) until IsNeedStop, then she wakes; the
+	/// wake-up ends the sleep (FinishedSleep) and the next behaviour starts.
 	/// </summary>
 	protected virtual void OnSleep()
 	{
@@ -730,7 +730,7 @@ public class Pig : StateObject
 			SetSleepCollider();
 		}
 		else if (_sleep_state == eSLEEP.SLEEPING) {
-			if (_play_count > 0) {
+			if (!IsNeedStop()) {
 				_play_count--;
 				Sleeping();
 				if (_sleep_state == eSLEEP.SLEEPING) {

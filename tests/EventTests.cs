@@ -12,11 +12,12 @@ public class EventTests
 	static EventParentPig _mother;
 	static EventLittlePig[] _pigs;
 
-	static void Start(PigManager.eEVENT ev, string save = null)
+	static void Start(PigManager.eEVENT ev, string save = null, Action built = null)
 	{
 		const int n = 10;
 		Data._save_path = save ?? TestSave.Copy();
 		Scene.Build();
+		built?.Invoke();
 		Engine.Run(3);
 		_pm = GameObject.Find("PigManager").GetComponent<PigManager>();
 		_mother = GameObject.Find("Character/Camera/View/ParentPig").GetComponent<EventParentPig>();
@@ -66,6 +67,24 @@ public class EventTests
 		Assert.True(Array.TrueForAll(_pigs, FacesMother), Piglets());
 		Engine.Run(200);
 		Assert.Equal(ExObject.eSTAY.SITTING, _mother._stay_state);
+	}
+
+	[Fact]
+	public void LookinKeepsTheMotherAsleepWhileThePigletsLookInAtTheirSlots()
+	{
+		// The present box out of reach: a piglet inside would look out of it all through lookin.
+		Start(PigManager.eEVENT.NONE, TestSave.Master(), () => {
+			UnityEngine.Random.InitState(1);
+			GameObject.Find("Character/Camera/View/PresentBox").transform.localPosition = new Vector2(0, -1000);
+		});
+		Set(_mother, "_face_dir", PigAnimation.eFACE_DIR.DOWN);
+		Call(_mother, "StartSleep");
+		Assert.True(RunUntil(() => _mother._sleep_state == Pig.eSLEEP.SLEEPING, 200));
+		// Her sleep would end after a few loops, but not during lookin at her spot.
+		_mother._play_count = 3;
+		_pm._event = PigManager.eEVENT.LOOKIN;
+		Assert.True(RunUntil(() => _mother._sleep_state != Pig.eSLEEP.SLEEPING || Array.TrueForAll(_pigs, p => ToSlot(p) < 3 && p._stay_state == ExObject.eSTAY.LOOKIN), 6000), Piglets());
+		Assert.Equal(Pig.eSLEEP.SLEEPING, _mother._sleep_state);
 	}
 
 	[Fact]
