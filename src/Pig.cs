@@ -467,7 +467,8 @@ public class Pig : StateObject
 
 	/// <summary>
 	/// Picks the next state (GetNextState) and starts it. Outside the play area, or with a forced
-	/// target, a move heads for the target instead (ContinueGotoScreen); a stay may become sitting.
+	/// target, a move heads for the target instead (ContinueGotoScreen), if walking is mastered; a
+	/// stay that follows a stay may become sitting.
 	/// </summary>
 	protected void SetNextBehavior()
 	{
@@ -480,7 +481,7 @@ public class Pig : StateObject
 		else if (next == ExObject.eSTATE.FEED) {
 			StartFeed();
 		}
-		else if (next != ExObject.eSTATE.STAY && (_force_target.pos != Vector2.zero || !IsFitScreen())) {
+		else if (next != ExObject.eSTATE.STAY && d.IsMaster(DATA_ID, WALK_FR, 0) && (_force_target.pos != Vector2.zero || !IsFitScreen())) {
 			if (_force_target.pos == Vector2.zero) {
 				_force_target.Set(GetFitScreenTarget(), Utils.ePURPOSE.NONE);
 			}
@@ -498,7 +499,7 @@ public class Pig : StateObject
 		else if (next == ExObject.eSTATE.TURN) {
 			StartTurn(Utils.GetNextTo(this, _direction, _side, _prev_direction));
 		}
-		else if (IsPossibleToSitting(_face_dir)) {
+		else if (_state == ExObject.eSTATE.STAY && IsPossibleToSitting(_face_dir)) {
 			StartSitting();
 		}
 		else {
@@ -688,7 +689,7 @@ public class Pig : StateObject
 	}
 
 	/// <summary>
-	/// Sitting ends once its loops are used up.
+	/// Sitting or sleeping ends once its loops are used up.
 	/// </summary>
 	protected virtual bool IsNeedStop()
 	{
@@ -715,8 +716,8 @@ public class Pig : StateObject
 
 	/// <summary>
 	/// Runs at each end of a sleep animation: lying down becomes sleeping; each sleep loop uses
-	/// one of _play_count (Sleeping may change the pose) and at 0 she wakes; the wake-up ends the
-	/// sleep (FinishedSleep) and the next behaviour starts.
+	/// one of _play_count (Sleeping may change the pose) until IsNeedStop, then she wakes; the
+	/// wake-up ends the sleep (FinishedSleep) and the next behaviour starts.
 	/// </summary>
 	protected virtual void OnSleep()
 	{
@@ -729,7 +730,7 @@ public class Pig : StateObject
 			SetSleepCollider();
 		}
 		else if (_sleep_state == eSLEEP.SLEEPING) {
-			if (_play_count > 0) {
+			if (!IsNeedStop()) {
 				_play_count--;
 				Sleeping();
 				if (_sleep_state == eSLEEP.SLEEPING) {
