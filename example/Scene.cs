@@ -155,7 +155,7 @@ public static class Scene
 		Button<StatusButton>(Add(status, "CharacterArea"), "CharacterButton", item, Table.eBUTTON.CHARACTER, -100, -110);
 		Button<StatusButton>(Add(status, "LevelArea"), "Level", item, Table.eBUTTON.LEVEL, 0, -110);
 		Button<StatusButton>(Add(status, "NodeArea"), "Node", item, Table.eBUTTON.NODE, 100, -110);
-		Button<Table>(null, "Meal", item, Table.eBUTTON.MEAL, 0, -90);
+		Button<Table>(Add(null, "MealArea"), "Meal", item, Table.eBUTTON.MEAL, 0, -90);
 		var collection = Add(null, "Collection");
 		Button<Table>(collection, "Pedestal_1", item, Table.eBUTTON.COLLECTION, -60, -100);
 		Button<Table>(collection, "Pedestal_6", item, Table.eBUTTON.COLLECTION, 60, -100);

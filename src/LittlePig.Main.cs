@@ -540,6 +540,19 @@ public partial class LittlePig : Pig
 		return _force_migration.dir != eDIR.IGNORE && (_force_migration.dir != _direction || _force_migration.side != _side);
 	}
 
+	/// <summary>
+	/// A forced migration still pending (the stone circle's slot) is turned to in place before sitting.
+	/// </summary>
+	protected override void StartSitting()
+	{
+		if (IsNeedForceTurn()) {
+			StartTurn(Utils.GetNextToTarget(_direction, _side, _force_migration));
+			_target = transform.localPosition;
+			return;
+		}
+		base.StartSitting();
+	}
+
 	//--------------------------------------------------------
 	// moving
 	//--------------------------------------------------------

@@ -468,7 +468,7 @@ public class Pig : StateObject
 	/// <summary>
 	/// Picks the next state (GetNextState) and starts it. Outside the play area, or with a forced
 	/// target, a move heads for the target instead (ContinueGotoScreen), if walking is mastered; a
-	/// stay that follows a stay may become sitting.
+	/// stay may become sitting.
 	/// </summary>
 	protected void SetNextBehavior()
 	{
@@ -499,7 +499,7 @@ public class Pig : StateObject
 		else if (next == ExObject.eSTATE.TURN) {
 			StartTurn(Utils.GetNextTo(this, _direction, _side, _prev_direction));
 		}
-		else if (_state == ExObject.eSTATE.STAY && IsPossibleToSitting(_face_dir)) {
+		else if (IsPossibleToSitting(_face_dir)) {
 			StartSitting();
 		}
 		else {
@@ -697,11 +697,12 @@ public class Pig : StateObject
 	}
 
 	/// <summary>
-	/// One stay in eight sits, with a face the sitting motion has.
+	/// One stay in eight sits, with a face the sitting motion has, but not on the way to an EVENT
+	/// target.
 	/// </summary>
 	protected virtual bool IsPossibleToSitting(eFACE_DIR now)
 	{
-		return _sitting_face.Contains(now) && Random.Range(0, 8) == 0;
+		return _sitting_face.Contains(now) && _force_target.purpose != Utils.ePURPOSE.EVENT && Random.Range(0, 8) == 0;
 	}
 
 	protected virtual bool IsPossibleToTurn(ExObject.eDIR dir, ExObject.eSIDE side, Utils.sMigration m)

@@ -79,7 +79,8 @@ public class EventTests
 		});
 		Set(_mother, "_face_dir", PigAnimation.eFACE_DIR.DOWN);
 		Call(_mother, "StartSleep");
-		Assert.True(RunUntil(() => _mother._sleep_state == Pig.eSLEEP.SLEEPING, 200));
+		// No piglet sitting when lookin starts: a sit then lasts the whole event.
+		Assert.True(RunUntil(() => _mother._sleep_state == Pig.eSLEEP.SLEEPING && Array.TrueForAll(_pigs, p => p._stay_state != ExObject.eSTAY.SITTING), 600));
 		// Her sleep would end after a few loops, but not during lookin at her spot.
 		_mother._play_count = 3;
 		_pm._event = PigManager.eEVENT.LOOKIN;

@@ -9,9 +9,9 @@ public class MotherTests
 	static ParentPig _mom;
 	static PigManager _pm;
 
-	static void Start(Action<Data> save, int seed = 12345)
+	static void Start(Action<Data> save, bool master = false, int seed = 12345)
 	{
-		Data._save_path = TestSave.Copy();
+		Data._save_path = master ? TestSave.Master() : TestSave.Copy();
 		var d = Data.Load();
 		save(d);
 		d.Save();
@@ -56,13 +56,9 @@ public class MotherTests
 		Start(d => {
 			d.stomach[0] = 5;
 			if (master) {
-				foreach (var c in d.character)
-					foreach (var n in c.node)
-						foreach (var e in n.data)
-							e.master = true;
 				for (int i = 1; i < d.stomach.Length; i++) d.stomach[i] = 20;
 			}
-		}, seed);
+		}, master, seed);
 		Assert.True(RunUntil(() => _mom._feed_state == ParentPig.eFEED.FEEDING && _mom._boobs._pigs_count == 10, 3000));
 		Pig.d.milk = 2;
 		Assert.True(RunUntil(() => ParentPig.Tag(ParentPig.eFEED.TAG_TROUBLE, _mom._feed_state), 200));
@@ -86,14 +82,7 @@ public class MotherTests
 	public void SleepySaveSleepsAndWakes()
 	{
 		// Every skill mastered: the piglets sleep by her, and leave her core once awake.
-		Start(d => {
-			d.sleepiness = 0;
-			d.born[0] = 0;
-			foreach (var c in d.character)
-				foreach (var n in c.node)
-					foreach (var e in n.data)
-						e.master = true;
-		});
+		Start(d => { d.sleepiness = 0; d.born[0] = 0; }, true);
 		Assert.True(RunUntil(() => _mom._sleep_state == Pig.eSLEEP.SLEEPING, 3000));
 		Assert.True(RunUntil(() => _mom._state == ExObject.eSTATE.STAY, 3000));
 		Assert.Equal(10, Pig.d.sleepiness);
