@@ -43,8 +43,7 @@ public class EventTests
 	{
 		Start(PigManager.eEVENT.STATUS);
 		Assert.True(RunUntil(() => MotherFixed() && Array.TrueForAll(_pigs, p => ToSlot(p) < 3), 9000),
-			"mother " + _mother.transform.localPosition + " piglets off slot: " +
-			string.Join(", ", Array.ConvertAll(_pigs, p => p.no + ":" + ToSlot(p).ToString("0") + " " + p._state + "/" + p._stay_state)));
+			"mother " + _mother.transform.localPosition + " piglets off slot: " + Piglets());
 	}
 
 	static bool FacesMother(EventLittlePig p)
