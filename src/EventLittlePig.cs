@@ -500,7 +500,7 @@ public class EventLittlePig : LittlePig
 	protected override bool IsNeedStop()
 	{
 		// At the slot during the event, a _play_count of 0 is raised to 1 and the play never stops
-		// here. The lookin branch does not check the slot distance.
+		// here.
 		if( _pm._event == PigManager.eEVENT.STONE_CIRCLE && 
 		    _parent_pig._stay_state == eSTAY.SITTING && IsAdequatePosition() == true )
 		{
@@ -512,7 +512,7 @@ public class EventLittlePig : LittlePig
 			return false;
 		}
 		else if( _pm._event == PigManager.eEVENT.LOOKIN && 
-		    	_parent_pig._sleep_state == eSLEEP.SLEEPING )
+		    	_parent_pig._sleep_state == eSLEEP.SLEEPING && IsAdequatePosition() == true )
 		{
 			if( _play_count == 0 )
 			{

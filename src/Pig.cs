@@ -466,9 +466,9 @@ public class Pig : StateObject
 	}
 
 	/// <summary>
-	/// Picks the next state (GetNextState) and starts it. Outside the play area, or with a forced
-	/// target, a move heads for the target instead (ContinueGotoScreen), if walking is mastered; a
-	/// stay may become sitting.
+	/// Picks the next state (GetNextState) and starts it. Outside the play area any choice, and with
+	/// a forced target a move, heads for the target instead (ContinueGotoScreen), if walking is
+	/// mastered; a stay may become sitting.
 	/// </summary>
 	protected void SetNextBehavior()
 	{
@@ -481,7 +481,7 @@ public class Pig : StateObject
 		else if (next == ExObject.eSTATE.FEED) {
 			StartFeed();
 		}
-		else if (next != ExObject.eSTATE.STAY && d.IsMaster(DATA_ID, WALK_FR, 0) && (_force_target.pos != Vector2.zero || !IsFitScreen())) {
+		else if (d.IsMaster(DATA_ID, WALK_FR, 0) && (next != ExObject.eSTATE.STAY && _force_target.pos != Vector2.zero || !IsFitScreen())) {
 			if (_force_target.pos == Vector2.zero) {
 				_force_target.Set(GetFitScreenTarget(), Utils.ePURPOSE.NONE);
 			}

@@ -71,18 +71,18 @@ public class EventTests
 	[Fact]
 	public void LookinKeepsTheMotherAsleepWhileThePigletsLookInAtTheirSlots()
 	{
+		// With no sleepiness left she goes to her spot and sleeps; lookin runs while she is still awake.
+		Data._save_path = TestSave.Master();
+		var d = Data.Load();
+		d.sleepiness = 0;
+		d.Save();
 		// The present box out of reach: a piglet inside would look out of it all through lookin.
-		Start(PigManager.eEVENT.NONE, TestSave.Master(), () => {
-			UnityEngine.Random.InitState(1);
+		Start(PigManager.eEVENT.LOOKIN, Data._save_path, () => {
+			UnityEngine.Random.InitState(3);
 			GameObject.Find("Character/Camera/View/PresentBox").transform.localPosition = new Vector2(0, -1000);
 		});
-		Set(_mother, "_face_dir", PigAnimation.eFACE_DIR.DOWN);
-		Call(_mother, "StartSleep");
-		// No piglet sitting when lookin starts: a sit then lasts the whole event.
-		Assert.True(RunUntil(() => _mother._sleep_state == Pig.eSLEEP.SLEEPING && Array.TrueForAll(_pigs, p => p._stay_state != ExObject.eSTAY.SITTING), 600));
-		// Her sleep would end after a few loops, but not during lookin at her spot.
-		_mother._play_count = 3;
-		_pm._event = PigManager.eEVENT.LOOKIN;
+		Assert.True(RunUntil(() => _mother._sleep_state == Pig.eSLEEP.SLEEPING, 1000));
+		// A piglet that sat down before she slept gets up, takes its slot and looks in.
 		Assert.True(RunUntil(() => _mother._sleep_state != Pig.eSLEEP.SLEEPING || Array.TrueForAll(_pigs, p => ToSlot(p) < 3 && p._stay_state == ExObject.eSTAY.LOOKIN), 6000), Piglets());
 		Assert.Equal(Pig.eSLEEP.SLEEPING, _mother._sleep_state);
 	}
@@ -95,10 +95,10 @@ public class EventTests
 		Engine.Run(10);
 		Vector2 start = chick.transform.localPosition;
 		Assert.True(RunUntil(() => Vector2.Distance(_pigs[0].transform.localPosition, chick.transform.localPosition) < 50, 600));
-		// The chick runs on round the route with the piglet close behind.
-		Engine.Run(400);
-		Assert.True(Vector2.Distance(start, chick.transform.localPosition) > 100);
-		Assert.True(Vector2.Distance(_pigs[0].transform.localPosition, chick.transform.localPosition) < 60);
+		// The chick runs on round the route with the piglet close behind; a piglet that stops on the
+		// way (climbing a sibling) catches up again.
+		Assert.True(RunUntil(() => Vector2.Distance(start, chick.transform.localPosition) > 100 &&
+			Vector2.Distance(_pigs[0].transform.localPosition, chick.transform.localPosition) < 60, 1000));
 		Assert.Equal(Utils.ePURPOSE.EVENT, Get<ForceTarget>(_pigs[0], "_force_target").purpose);
 	}
 

@@ -90,6 +90,14 @@ public class MotherTests
 	}
 
 	[Fact]
+	public void GrownSleepyAwayFromHerSpotSheGoesThereAndSleeps()
+	{
+		Start(d => d.sleepiness = 4);
+		_mom.transform.localPosition = new Vector2(100, -60);
+		Assert.True(RunUntil(() => _mom._sleep_state == Pig.eSLEEP.SLEEPING, 4000), "mother " + Pos + " " + _mom._state);
+	}
+
+	[Fact]
 	public void HibernatingSaveStandsWhenHibernationEnds()
 	{
 		Start(d => { d.season = Data.eSEASON.WINTER; d.food_enable[(int)Data.eFOOD_TYPE.APPLE] = 1; });
