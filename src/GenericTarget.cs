@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A spot the mother calls piglets to. SetTarget enables it for a time limit; while it is enabled,
-/// Callover calls the given number of piglets nearest to it.
+/// Callover calls the given number of piglets nearest to it, each call spending one of them.
 /// </summary>
 public class GenericTarget : MonoBehaviour
 {
@@ -60,7 +60,7 @@ public class GenericTarget : MonoBehaviour
 		}
 		ArrayList list = new ArrayList(_little_pig);
 		Vector2 pos = transform.localPosition;
-		for (int n = 0; n < _count && list.Count > 0; n++) {
+		for (; _count > 0 && list.Count > 0; _count--) {
 			LittlePig near = null;
 			foreach (LittlePig pig in list) {
 				if (near == null || Vector2.Distance(pig.transform.localPosition, pos) < Vector2.Distance(near.transform.localPosition, pos)) {

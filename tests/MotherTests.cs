@@ -89,10 +89,13 @@ public class MotherTests
 		Assert.True(Piglets(p => p._state != ExObject.eSTATE.SLEEP));
 	}
 
-	[Fact]
-	public void GrownSleepyAwayFromHerSpotSheGoesThereAndSleeps()
+	// Growing sleepy; or sleepy and hungry with every skill mastered: she calls the piglets, who dash to her.
+	[Theory]
+	[InlineData(4, 150, false, 12345)]
+	[InlineData(0, 5, true, 1)]
+	public void SleepyAwayFromHerSpotSheGoesThereAndSleeps(int sleepiness, int stomach, bool master, int seed)
 	{
-		Start(d => d.sleepiness = 4);
+		Start(d => { d.sleepiness = sleepiness; d.stomach[0] = stomach; }, master, seed);
 		_mom.transform.localPosition = new Vector2(100, -60);
 		Assert.True(RunUntil(() => _mom._sleep_state == Pig.eSLEEP.SLEEPING, 4000), "mother " + Pos + " " + _mom._state);
 	}
