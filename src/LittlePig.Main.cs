@@ -488,7 +488,7 @@ public partial class LittlePig : Pig
 			Utils.TurnTo(_side, transform);
 			_target = _force_target.pos;
 			if (_force_target.boobs != Boobs.ePOS.IGNORE) {
-				_target = _force_target.pos - ((Vector2)PartsPos(ePARTS.NOSE) - (Vector2)transform.localPosition);
+				_target = NoseOnForceTarget();
 			}
 		}
 		else {
@@ -983,6 +983,14 @@ public partial class LittlePig : Pig
 	}
 
 	/// <summary>
+	/// Where the body goes so that the nose lands on the forced target (a teat).
+	/// </summary>
+	Vector2 NoseOnForceTarget()
+	{
+		return _force_target.pos - ((Vector2)PartsPos(ePARTS.NOSE) - (Vector2)transform.localPosition);
+	}
+
+	/// <summary>
 	/// A feeding sibling holds the way to the teat: climb over it, the nose aimed at the teat (OnDash runs OnDashGetOn).
 	/// </summary>
 	protected void StartGetOnOtherFeed(LittlePig other)
@@ -991,7 +999,7 @@ public partial class LittlePig : Pig
 		_state = eSTATE.DASH;
 		_feed_go_boobs_state = eFEED_GO_BOOBS_STATE.GETON;
 		SetGetonObj(other);
-		_target = _force_target.pos - ((Vector2)PartsPos(ePARTS.NOSE) - (Vector2)transform.localPosition);
+		_target = NoseOnForceTarget();
 		SetGetOnAnimation();
 		SetStayCollider();
 		Utils.TurnTo(_side, transform);
