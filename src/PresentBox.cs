@@ -52,8 +52,9 @@ public class PresentBox : StateObject
 			_collider = transform.Find("collider").gameObject;
 		}
 		// A piglet that has climbed out may come in again once it is clear of the box.
+		Collider2D area = _collider.GetComponent<Collider2D>();
 		for (int i = _leaving.Count - 1; i >= 0; i--) {
-			if (!_collider.GetComponent<Collider2D>().IsTouching(((LittlePig)_leaving[i])._collider.GetComponent<Collider2D>())) {
+			if (!area.IsTouching(((LittlePig)_leaving[i])._collider.GetComponent<Collider2D>())) {
 				_leaving.RemoveAt(i);
 			}
 		}
