@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A spot the mother calls piglets to. SetTarget enables it for a time limit; while it is enabled,
-/// Callover calls the given number of piglets nearest to it, each call spending one of them.
+/// Callover calls the given number of piglets nearest to it, each call spending one of them;
+/// InitElapsedTime, which restarts the time limit, also restores that number, so the next Callover calls again.
 /// </summary>
 public class GenericTarget : MonoBehaviour
 {
@@ -21,6 +22,7 @@ public class GenericTarget : MonoBehaviour
 	float _time_limit;
 	float _elapsed_time;
 	int _count;
+	int _set_count;
 
 	/// <summary>
 	/// A target stays enabled for time_limit seconds.
@@ -45,7 +47,7 @@ public class GenericTarget : MonoBehaviour
 	public void SetTarget(Vector2 pos, int count, bool b)
 	{
 		transform.localPosition = pos;
-		_count = count;
+		_set_count = count;
 		_gt_enabled = true;
 		InitElapsedTime();
 	}
@@ -75,6 +77,7 @@ public class GenericTarget : MonoBehaviour
 	public void InitElapsedTime()
 	{
 		_elapsed_time = 0;
+		_count = _set_count;
 	}
 
 	void FixedUpdate()

@@ -84,7 +84,19 @@ public class MotherTests
 		// Every skill mastered: the piglets sleep by her, and leave her core once awake.
 		Start(d => { d.sleepiness = 0; d.born[0] = 0; }, true);
 		Assert.True(RunUntil(() => _mom._sleep_state == Pig.eSLEEP.SLEEPING, 3000));
-		Assert.True(RunUntil(() => _mom._state == ExObject.eSTATE.STAY, 3000));
+		// Each sleep loop calls the nearest awake piglet again.
+		Vector2 gt = GameObject.Find("Character/Camera/View/GenericTarget").transform.localPosition;
+		var called = new bool[11];
+		int calls = 0;
+		Assert.True(RunUntil(() => {
+			for (int i = 1; i <= 10; i++) {
+				bool on = Members.Get<ForceTarget>(GameObject.Find("Character/Camera/View/LittlePig_" + i).GetComponent<LittlePig>(), "_force_target").pos == gt;
+				if (on && !called[i]) calls++;
+				called[i] = on;
+			}
+			return _mom._state == ExObject.eSTATE.STAY;
+		}, 3000));
+		Assert.True(calls > 1, "calls " + calls);
 		Assert.Equal(10, Pig.d.sleepiness);
 		Assert.True(Piglets(p => p._state != ExObject.eSTATE.SLEEP));
 	}
