@@ -86,14 +86,14 @@ public class MotherTests
 		Assert.True(RunUntil(() => _mom._sleep_state == Pig.eSLEEP.SLEEPING, 3000));
 		// Each sleep loop calls the nearest awake piglet again.
 		Vector2 gt = GameObject.Find("Character/Camera/View/GenericTarget").transform.localPosition;
-		var called = new bool[11];
+		var called = new System.Collections.Generic.HashSet<LittlePig>();
 		int calls = 0;
 		Assert.True(RunUntil(() => {
-			for (int i = 1; i <= 10; i++) {
-				bool on = Members.Get<ForceTarget>(GameObject.Find("Character/Camera/View/LittlePig_" + i).GetComponent<LittlePig>(), "_force_target").pos == gt;
-				if (on && !called[i]) calls++;
-				called[i] = on;
-			}
+			Piglets(p => {
+				if (Members.Get<ForceTarget>(p, "_force_target").pos != gt) called.Remove(p);
+				else if (called.Add(p)) calls++;
+				return true;
+			});
 			return _mom._state == ExObject.eSTATE.STAY;
 		}, 3000));
 		Assert.True(calls > 1, "calls " + calls);
