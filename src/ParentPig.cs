@@ -2880,7 +2880,7 @@ public class ParentPig : Pig
 			if (_restart_elaspe_time >= _restart_limit_time) {
 				SetAppear(_upper_sprite);
 				SetAppear(_sprite);
-				_restart_limit_time = 3;
+				_restart_limit_time = 0;
 				_restart_elaspe_time = 0;
 				_restart_state = eRESTART_STATE.END;
 				_pm.SetBgSeasonColor(Data.eSEASON.SPRING);
