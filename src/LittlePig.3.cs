@@ -345,9 +345,9 @@ public partial class LittlePig : Pig {
 							if( _collider_list[i] ) {
 								LittlePig pig = (LittlePig)_parent_pig._little_pig[i];
 								// Only a sibling that is feeding, is not climbing anyone itself,
-								// and whose collider does not contain this pig is picked as the
+								// and whose collider contains this pig is picked as the
 								// new one to climb, so there is no chain of climbers.
-								if( pig != null && pig._state == eSTATE.FEED && pig._geton_obj == null && !Utils.ColliderContains( pig._collider.GetComponent<Collider2D>(), transform.position ) ) {
+								if( pig != null && pig._state == eSTATE.FEED && pig._geton_obj == null && Utils.ColliderContains( pig._collider.GetComponent<Collider2D>(), transform.position ) ) {
 									Log( " : GetonGoBoobs - CREEPING --- new geton : " + pig.gameObject.name );
 									SetGetonObj( pig );
 									go_out = false;
