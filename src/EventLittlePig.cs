@@ -599,9 +599,8 @@ public class EventLittlePig : LittlePig
 		{
 			base.AvoidParent();
 		} 
-
-		// No parent avoidance near the slot during an event, or while in lookin.
-		if( EventCondition() == true && IsAdequateNearPosition() == true )
+		// Outside STATUS: no parent avoidance near the slot during an event, or while in lookin.
+		else if( EventCondition() == true && IsAdequateNearPosition() == true )
 		{
 		}
 		else if( _stay_state == eSTAY.LOOKIN )
