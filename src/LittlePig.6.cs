@@ -627,7 +627,7 @@ public partial class LittlePig : Pig {
 
 		float angle = geton_pig._angle;
 		ExObject.eSIDE pushed_side = GetPushedTo (angle);
-		int rand = Random.Range (0, 2);
+		int rand = Random.Range (0, 3);
 		if (pushed_side == ExObject.eSIDE.IGNORE && rand == 0x2) {	// 2종류 게이지 겨루기.
 			StartStay (_face_dir);
 			DoStayStruggle (transform);
