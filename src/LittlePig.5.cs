@@ -157,7 +157,7 @@ public partial class LittlePig : Pig
 					// 1-in-10 roll (`Range(0, 10)` never returns 10) every 50 calls.
 					if( _oink_counter >= 50 ){
 						if( UnityEngine.Random.Range( 0, 10 ) == 1 ){
-							_audio_oink.pitch = 1.0f - UnityEngine.Random.Range( 0.0f, 2.0f );
+							_audio_oink.pitch = 1.0f - UnityEngine.Random.Range( 0.0f, 0.2f );
 							PlayOink( 1, 4, 0 );
 						}
 						_oink_counter = 0;
@@ -531,7 +531,7 @@ public partial class LittlePig : Pig
 										is_hit = true;
 									}
 
-									is_hit = Utils.IsInterSection( _direction, _side, other._direction, other._side );
+									is_hit = is_hit || Utils.IsInterSection( _direction, _side, other._direction, other._side );
 									if( is_hit == true && other._geton_obj == null ){
 										if( Utils.ColliderContains( other._collider.GetComponent<Collider2D>(), PartsWorldPos( ePARTS.NOSE ) ) || Utils.ColliderContains( other._collider.GetComponent<Collider2D>(), PartsWorldPos( ePARTS.SHOULDER ) ) || Utils.ColliderContains( other._collider.GetComponent<Collider2D>(), PartsWorldPos( ePARTS.BODY ) ) ){
 											if( _stay_state == eSTAY.NONE || _stay_state == eSTAY.STRUGGLE ){
